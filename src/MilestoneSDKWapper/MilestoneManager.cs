@@ -1,0 +1,8 @@
+namespace MilestoneSDKWapper
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    class MilestoneManager
+    { }
+}
