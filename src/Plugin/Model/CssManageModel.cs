@@ -7,7 +7,8 @@ namespace Plugin.Model
     /// </summary>
     public enum LanguageEnum
     {
-        JPN, ENG, FRA, ITA, DEU, ESP, RUS, CHN, THA, PRT
+        JPN, ENG, FRA, ITA, DEU, ESP, RUS, CHN, THA, PRT, KOR, TWN,
+        Japanese = JPN, English = ENG, French = FRA, Italian = ITA, Germany = DEU, Spanish = ESP, Chinese = CHN, Korean = KOR, Taiwan = TWN
     }
 
     /// <summary>

@@ -1,5 +1,4 @@
 using Plugin.Common;
-using Plugin.ControlUI;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

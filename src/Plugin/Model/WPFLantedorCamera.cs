@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using static Plugin.Common.CommonDefine;
 namespace Plugin.Model
 {
     /// <summary>

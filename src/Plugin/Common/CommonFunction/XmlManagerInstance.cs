@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Xml.Serialization;
 
-namespace Plugin.Common.CommonFunction
+namespace Plugin.Common
 {
     public static class XmlManagerInstance
     {

@@ -167,7 +167,7 @@ namespace Plugin.Pages.ImagePreview
         /// <param name="container"></param>
         /// <param name="windowManager"></param>
         /// <param name="eventAggregator"></param>
-        public ImagePreviewViewModel(IContainer container, IWindowManager windowManager, IEventAggregator eventAggregator)
+        public ImagePreviewViewModel(StyletIoC.IContainer container, IWindowManager windowManager, IEventAggregator eventAggregator)
         {
             _container = container;
             _windowManager = windowManager;

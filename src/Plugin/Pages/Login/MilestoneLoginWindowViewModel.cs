@@ -6,7 +6,6 @@ using Plugin.Common;
 using Plugin.Control;
 using Plugin.Message;
 using Plugin.Model;
-using Plugin.Pages.Main;
 using Plugin.Progress;
 using Stylet;
 using StyletIoC;

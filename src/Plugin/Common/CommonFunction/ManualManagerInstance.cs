@@ -1,0 +1,9 @@
+using System;
+
+namespace Plugin.Common
+{
+    public class ManualManagerInstance
+    {
+        public bool OpenManual() => throw new NotImplementedException();
+    }
+}

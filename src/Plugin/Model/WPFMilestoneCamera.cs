@@ -1,0 +1,6 @@
+namespace Plugin.Model
+{
+    public class WPFMilestoneCamera : WPFCamera
+    {
+    }
+}

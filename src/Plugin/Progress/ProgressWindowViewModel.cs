@@ -1,0 +1,9 @@
+using System;
+using Stylet;
+
+namespace Plugin.Progress
+{
+    public class ProgressWindowViewModel : Screen
+    {
+    }
+}
