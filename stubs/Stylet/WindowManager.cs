@@ -63,7 +63,7 @@ namespace Stylet
             {
                 screen.CloseAction = result =>
                 {
-                    if (isDialog && window.IsVisible)
+                    if (isDialog && window.IsVisible && result != null)
                     {
                         window.DialogResult = result;
                     }

@@ -27,7 +27,7 @@ namespace Stylet
         public override object ProvideValue(IServiceProvider serviceProvider)
         {
             var target = (IProvideValueTarget)serviceProvider.GetService(typeof(IProvideValueTarget));
-            var element = target?.TargetObject as FrameworkElement;
+            var element = target?.TargetObject as DependencyObject;
             var invoker = new ActionInvoker(element, Method);
             if (target?.TargetProperty is EventInfo eventInfo)
             {
@@ -45,10 +45,10 @@ namespace Stylet
 
     public class ActionInvoker : ICommand
     {
-        private readonly FrameworkElement element;
+        private readonly DependencyObject element;
         private readonly string method;
 
-        public ActionInvoker(FrameworkElement element, string method)
+        public ActionInvoker(DependencyObject element, string method)
         {
             this.element = element;
             this.method = method;
@@ -72,7 +72,7 @@ namespace Stylet
 
         public void Invoke(object sender, EventArgs e)
         {
-            var target = element?.DataContext;
+            var target = (element as FrameworkElement)?.DataContext ?? (element as FrameworkContentElement)?.DataContext;
             var info = target?.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance);
             if (info == null)
             {
