@@ -756,7 +756,9 @@ namespace Plugin.Pages
             "/Images/Report_Encrypt_ru.jpg",
             "/Images/Report_Encrypt_zh.jpg",
             "/Images/Report_Encrypt_en.jpg",
-            "/Images/Report_Encrypt_pt.jpg"
+            "/Images/Report_Encrypt_pt.jpg",
+            "/Images/Report_Encrypt_ko.jpg",
+            "/Images/Report_Encrypt_tw.jpg"
         };
 
         public ObservableCollection<WPFLantedorCamera> DataGridItems = new ObservableCollection<WPFLantedorCamera>();
