@@ -94,6 +94,7 @@ namespace Plugin.Common
                 httpWebRequest.KeepAlive = false;
                 httpWebRequest.Timeout = TIMEOUT;
                 httpWebRequest.Accept = "application/json";
+                httpWebRequest.ContentType = "application/x-www-form-urlencoded";
                 if (bDefaultCredential)
                 {
                     httpWebRequest.UseDefaultCredentials = true;
