@@ -324,6 +324,8 @@ namespace Plugin.Control
                 ShellViewModel vm = (ShellViewModel)ctrl.DataContext;
                 if (vm != null)
                 {
+                    // The page width in thumbnails, now that the shown page has been laid out.
+                    ctrl.GetDrawImageNum();
 
                     // Keep the main view's start index only when there is at least a full page of
                     // data; otherwise PageStartIndex stays as it was.

@@ -902,7 +902,7 @@ namespace Plugin.Pages
         public void CreateDispThumblData(int index, int no, int cameraCount)
         {
             DataGridItems[index].Index = index;
-            SelectedRegisteredDevicesCountStr = CommonFunction.WordingInstace.GetWordingById(13050005) + DataGridItems.Count.ToString() + "/" + DataGridItems.Count.ToString();
+            SelectedRegisteredDevicesCountStr = CommonFunction.WordingInstace.GetWordingById(13050006) + " : " + DataGridItems.Count(c => c.IsSelected).ToString() + " /" + DataGridItems.Count.ToString();
             ThumbnailModel thumbModel = null;
             // Thumbnail models are reused by their flat position cameraCount and are only appended
             // past the end. Rebuilding the list therefore overwrites existing entries in place. If
@@ -1044,6 +1044,8 @@ namespace Plugin.Pages
                     cameraCount++;
                 }
             }
+            // Thumbnails left over from a longer list (e.g. all devices -> errors only) are dropped.
+            DispThumblDataList.RemoveRange(cameraCount, DispThumblDataList.Count - cameraCount);
 
             // The page list is refilled with the full thumbnail list, and paging then overwrites
             // its slots in place.
@@ -1053,6 +1055,8 @@ namespace Plugin.Pages
                 PageThumblDataList.Add(DispThumblDataList[i]);
             }
             StartDispThumblDataIndex = 0;
+            // The shown thumbnail page is redrawn from the rebuilt lists.
+            ScrollChangeEventFlg = !ScrollChangeEventFlg;
         }
 
         /// <summary>
@@ -1109,6 +1113,8 @@ namespace Plugin.Pages
                 if (message.IsOptionChanged)
                 {
                     OnViewLoaded();
+                    // The theme may have changed: the thumbnails take the new text colour.
+                    IsColorChange = !IsColorChange;
                 }
                 UpdateDeviceAndThumblDataList(message.IsOptionChanged);
 
@@ -1134,9 +1140,8 @@ namespace Plugin.Pages
             }
             UpdateDeviceAndThumblDataList(message.IsOptionChanged);
 
-            // The count starts at 0 selected even though IsAllItemsSelected defaults to true, and
-            // the next selection change corrects it.
-            SelectedRegisteredDevicesCountStr = CommonFunction.WordingInstace.GetWordingById(13050006) + " : 0 /" + UserLoginResultData.Count.ToString();
+            // The count starts with the cameras selected at login.
+            SelectedRegisteredDevicesCountStr = CommonFunction.WordingInstace.GetWordingById(13050006) + " : " + UserLoginResultData.Count(c => c.IsSelected).ToString() + " /" + UserLoginResultData.Count.ToString();
 
             // The thumbnail view is reinitialised only on the login-data path, after the thumbnail
             // lists have been rebuilt.
@@ -1273,6 +1278,7 @@ namespace Plugin.Pages
         public void FlipPageUpdate(bool isRight, ref int PageStartIndex, bool isFlip = true)
         {
             pageThumblDataList_t.Clear();
+            if (DispThumblDataList.Count == 0) return;
             if (isFlip)
             {
                 if (isRight)
@@ -1812,7 +1818,7 @@ namespace Plugin.Pages
                 ImagePreview.ImagePreviewViewModel imagePreviewViewModel = _container.Get<ImagePreview.ImagePreviewViewModel>();
                 imagePreviewViewModel.WindowTitle = selectCamera.Ip + "/" + selectCamera.MacAddress + "/" +
                     selectCamera.CameraName;
-                imagePreviewViewModel.NoTitle = "No." + selectCamera.Guid + "/" + imagePreviewViewModel.WindowTitle;
+                imagePreviewViewModel.NoTitle = "No." + (selectCamera.Index + 1).ToString() + "/" + imagePreviewViewModel.WindowTitle;
                 int no = selectCamera.CameraCount <= 1 ? No : No - 1;
                 imagePreviewViewModel.ThumbnailImageSource = GetImageSource(selectCamera, no);
                 _eventAggregator.Publish(new ImagePreviewDataEvent() 
@@ -2026,7 +2032,7 @@ namespace Plugin.Pages
                 SelectThumbnailID = sortComplatedTargetId;
                 SelectThumnailIDList.Clear();
                 SelectThumnailIDList.Add(sortComplatedTargetId);
-                ThumbnailScrollChangedFlag = !ThumbnailScrollChangedFlag;
+                ScrollChangeEventFlg = !ScrollChangeEventFlg;
             }
             // Restoring the selected index is done with selection handling suppressed, so it does
             // not trigger another thumbnail scroll.
