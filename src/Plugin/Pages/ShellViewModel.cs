@@ -1757,13 +1757,13 @@ namespace Plugin.Pages
                     this._dGarsaVikAdvancedSettingsDic.Remove(mac);
                 }
             }
-            // The mapped-file handles for this MAC are removed from the dictionaries even when
-            // other channels of the MAC are still tracked.
-            if (this._memoryMappedFile.ContainsKey(mac))
+            // The mapped-file handles for this MAC are removed once no channel of the MAC is
+            // tracked any more; the remaining channels still read and write the block.
+            if (mac != null && !this._dGarsaVikAdvancedSettingsDic.ContainsKey(mac) && this._memoryMappedFile.ContainsKey(mac))
             {
                 this._memoryMappedFile.Remove(mac);
             }
-            if (_memoryMappedFileClose.ContainsKey(mac))
+            if (mac != null && !this._dGarsaVikAdvancedSettingsDic.ContainsKey(mac) && _memoryMappedFileClose.ContainsKey(mac))
             {
                 this._memoryMappedFileClose.Remove(mac);
             }
