@@ -394,28 +394,10 @@ namespace Plugin.Common
 
                 // get Jpeg image Comment and check encrypt image
                 EncryptImageAnalysis(buffs, camera);
-                if (camera.CameraSnapshotList == null)
-                {
-                    camera.CameraSnapshotList = new System.Collections.Generic.List<CameraSnapshot>();
-                }
-
-                var camFrame = new CameraSnapshot();
-                camFrame.No = no;
-                camFrame.updateTime = System.DateTime.Now.ToString("HH:mm:ss");
-
-                MemoryStream imageStream = new MemoryStream(buffs);
-                camFrame.BitmapImage = new BitmapImage();
-                camFrame.BitmapImage.BeginInit();
-                camFrame.BitmapImage.StreamSource = imageStream;
-                camFrame.BitmapImage.CacheOption = BitmapCacheOption.OnLoad;
-                camFrame.BitmapImage.EndInit();
-                camFrame.BitmapImage.Freeze();
-
-                imageStream.Close();
-                imageStream.Dispose();
+                // WPF image types stay in AddCameraSnapshot: a failed image leaves the rest as it is
+                AddCameraSnapshot(camera, no, buffs);
 
                 buffs = null;
-                camera.CameraSnapshotList.Add(camFrame);
 
                 restul = new KeyValuePair<bool, string>(true, response.StatusCode.ToString());
                 resStream.Close();
@@ -445,6 +427,33 @@ namespace Plugin.Common
                 }
             }
             return restul;
+        }
+        /// <summary>
+        /// 截图をCameraSnapshotListに追加 (BitmapImage)
+        /// </summary>
+        private static void AddCameraSnapshot(WPFLantedorCamera camera, int no, byte[] buffs)
+        {
+            if (camera.CameraSnapshotList == null)
+            {
+                camera.CameraSnapshotList = new System.Collections.Generic.List<CameraSnapshot>();
+            }
+
+            var camFrame = new CameraSnapshot();
+            camFrame.No = no;
+            camFrame.updateTime = System.DateTime.Now.ToString("HH:mm:ss");
+
+            MemoryStream imageStream = new MemoryStream(buffs);
+            camFrame.BitmapImage = new BitmapImage();
+            camFrame.BitmapImage.BeginInit();
+            camFrame.BitmapImage.StreamSource = imageStream;
+            camFrame.BitmapImage.CacheOption = BitmapCacheOption.OnLoad;
+            camFrame.BitmapImage.EndInit();
+            camFrame.BitmapImage.Freeze();
+
+            imageStream.Close();
+            imageStream.Dispose();
+
+            camera.CameraSnapshotList.Add(camFrame);
         }
         /// <summary>
         /// 更新camera image
