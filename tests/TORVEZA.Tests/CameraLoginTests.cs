@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using CameraServer;
+using Plugin.Common;
+using Plugin.Model;
+using Xunit;
+
+namespace TORVEZA.Tests
+{
+    /// <summary>
+    /// Camera login run (TaskHelper over HttpHelper) against the camera stand-in, and the saved camera credentials.
+    /// </summary>
+    public class CameraLoginTests
+    {
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>Runs one login over the cameras and returns each callback's camera, waiting for one per camera.</summary>
+        private static WPFLantedorCamera[] Run(ObservableCollection<WPFLantedorCamera> cameras, CancellationTokenSource cancel)
+        {
+            var reported = new ConcurrentQueue<WPFLantedorCamera>();
+            var done = new CountdownEvent(cameras.Count);
+            TaskHelper.Instance.CameraLoginAsyncCallback = camera => { reported.Enqueue(camera); done.Signal(); };
+            TaskHelper.Instance.CameraLoginListAsync(cameras, cancel);
+            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+            Thread.Sleep(200);
+            return reported.ToArray();
+        }
+
+        [Fact]
+        public void LoginRun_FillsCameraDataAndGivesOkAndNg_OneCallbackEach()
+        {
+            var port1 = FreePort();
+            var port2 = FreePort();
+            using (var server = new CameraServer.CameraServer())
+            {
+                server.Start(new CameraConfig { Port = port1, UserName = "admin", Password = "12345", Serial = "SN-1", Model = "WV-S1131", Mac = "00-80-45-00-00-01", Title = "Gate & Door", Channels = 2 });
+                server.Start(new CameraConfig { Port = port2, UserName = "admin", Password = "other", Serial = "SN-2", Model = "WV-S8544", Mac = "00-80-45-00-00-02" });
+                var ok = new WPFLantedorCamera { Ip = "127.0.0.1", Port = port1, UserName = "admin", Password = "12345", CameraCount = 2 };
+                var ng = new WPFLantedorCamera { Ip = "127.0.0.1", Port = port2, UserName = "admin", Password = "12345" };
+
+                var reported = Run(new ObservableCollection<WPFLantedorCamera> { ok, ng }, new CancellationTokenSource());
+
+                Assert.Equal(2, reported.Length);
+                Assert.Contains(ok, reported);
+                Assert.Contains(ng, reported);
+                Assert.Equal(LoginResultEnum.OK, ok.LoginResult);
+                Assert.Equal("SN-1", ok.SerialNo);
+                Assert.Equal("WV-S1131", ok.Model);
+                Assert.Equal("00-80-45-00-00-01", ok.MacAddress);
+                Assert.Equal("Gate & Door", ok.CameraName);
+                Assert.Equal(LoginResultEnum.NG, ng.LoginResult);
+                Assert.Null(ng.SerialNo);
+            }
+        }
+
+        [Fact]
+        public void LoginRun_Cancelled_StillReportsEveryCamera()
+        {
+            var cameras = new ObservableCollection<WPFLantedorCamera>
+            {
+                new WPFLantedorCamera { Ip = "127.0.0.1", Port = FreePort() },
+                new WPFLantedorCamera { Ip = "127.0.0.1", Port = FreePort() },
+                new WPFLantedorCamera { Ip = "127.0.0.1", Port = FreePort() },
+            };
+            var cancel = new CancellationTokenSource();
+            cancel.Cancel();
+
+            var reported = Run(cameras, cancel);
+
+            Assert.Equal(3, reported.Length);
+            Assert.All(cameras, camera => Assert.Equal(LoginResultEnum.Cancel, camera.LoginResult));
+        }
+
+        [Fact]
+        public void SavedCredentials_CreatedOnFirstUse_RoundTripUpdateAndDelete()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "torveza-" + Guid.NewGuid().ToString("N"), "TORVEZA.db");
+            var database = new DatabaseManagerInstance(path);
+
+            Assert.Equal(Tuple.Create("", ""), database.GetUserCamera());
+            Assert.True(File.Exists(path));
+
+            database.CreateAndUpdateUserCamera("admin", "p'w\"; DROP TABLE m_user_camera;--");
+            Assert.Equal(Tuple.Create("admin", "p'w\"; DROP TABLE m_user_camera;--"), database.GetUserCamera());
+
+            database.CreateAndUpdateUserCamera("operator", "12345");
+            Assert.Equal(Tuple.Create("operator", "12345"), database.GetUserCamera());
+
+            database.DeleteUserCamera();
+            Assert.Equal(Tuple.Create("", ""), database.GetUserCamera());
+            Directory.Delete(Path.GetDirectoryName(path), true);
+        }
+    }
+}
