@@ -46,8 +46,8 @@ namespace TORVEZA.Tests
             var port2 = FreePort();
             using (var server = new CameraServer.CameraServer())
             {
-                server.Start(new CameraConfig { Port = port1, UserName = "admin", Password = "12345", Serial = "SN-1", Model = "WV-S1131", Mac = "00-80-45-00-00-01", Title = "Gate & Door", Channels = 2 });
-                server.Start(new CameraConfig { Port = port2, UserName = "admin", Password = "other", Serial = "SN-2", Model = "WV-S8544", Mac = "00-80-45-00-00-02" });
+                server.Start(new CameraConfig { Port = port1, UserName = "admin", Password = "12345", Serial = "SN-1", Model = "LVN-X1210", Mac = "02-00-00-00-00-01", Title = "Gate & Door", Channels = 2 });
+                server.Start(new CameraConfig { Port = port2, UserName = "admin", Password = "other", Serial = "SN-2", Model = "LVN-S8410", Mac = "02-00-00-00-00-02" });
                 var ok = new WPFLantedorCamera { Ip = "127.0.0.1", Port = port1, UserName = "admin", Password = "12345", CameraCount = 2 };
                 var ng = new WPFLantedorCamera { Ip = "127.0.0.1", Port = port2, UserName = "admin", Password = "12345" };
 
@@ -58,8 +58,8 @@ namespace TORVEZA.Tests
                 Assert.Contains(ng, reported);
                 Assert.Equal(LoginResultEnum.OK, ok.LoginResult);
                 Assert.Equal("SN-1", ok.SerialNo);
-                Assert.Equal("WV-S1131", ok.Model);
-                Assert.Equal("00-80-45-00-00-01", ok.MacAddress);
+                Assert.Equal("LVN-X1210", ok.Model);
+                Assert.Equal("02-00-00-00-00-01", ok.MacAddress);
                 Assert.Equal("Gate & Door", ok.CameraName);
                 Assert.Equal(LoginResultEnum.NG, ng.LoginResult);
                 Assert.Null(ng.SerialNo);

@@ -22,7 +22,7 @@ namespace TORVEZA.Tests
     {
         private const string CameraList = @"[
   { ""Ip"": ""127.0.0.1"", ""Port"": 8081, ""CameraCount"": 1, ""IsRunning"": true, ""CameraName"": ""Entrance"",
-    ""Model"": ""GV-C100"", ""MacAddress"": ""00-80-45-00-00-01"", ""FirmwareVersion"": ""V2.10"", ""UserName"": ""admin"" },
+    ""Model"": ""LVN-X1210"", ""MacAddress"": ""02-00-00-00-00-01"", ""FirmwareVersion"": ""V2.10"", ""UserName"": ""admin"" },
   { ""Ip"": ""127.0.0.1"", ""Port"": 8082, ""CameraCount"": 1, ""CameraName"": ""Parking"" }
 ]";
 
@@ -76,7 +76,7 @@ namespace TORVEZA.Tests
             Assert.True(answer.Item2);
             Assert.Equal(2, answer.Item1.Count);
             var first = answer.Item1[0];
-            Assert.Equal(new object[] { 1, "127.0.0.1", 8081, "Entrance", "GV-C100", "00-80-45-00-00-01", "V2.10", "admin", true },
+            Assert.Equal(new object[] { 1, "127.0.0.1", 8081, "Entrance", "LVN-X1210", "02-00-00-00-00-01", "V2.10", "admin", true },
                 new object[] { first.No, first.Ip, first.Port, first.CameraName, first.Model, first.MacAddress, first.FirmwareVersion, first.UserName, first.IsRunning });
             Assert.Equal(new object[] { 2, 8082, "Parking", false },
                 new object[] { answer.Item1[1].No, answer.Item1[1].Port, answer.Item1[1].CameraName, answer.Item1[1].IsRunning });
