@@ -1,10 +1,9 @@
+using System;
+using System.IO;
 using Plugin.Pages;
 using Plugin.Pages.Login;
 using Stylet;
 using StyletIoC;
-
-// LoggerTool's log4net logger writes as log4net.config beside the program says.
-[assembly: log4net.Config.XmlConfigurator(ConfigFile = "log4net.config", Watch = true)]
 
 namespace TORVEZA
 {
@@ -14,6 +13,12 @@ namespace TORVEZA
     /// </summary>
     public class Bootstrapper : Bootstrapper<GeneticLoginWindowViewModel>
     {
+        protected override void OnStart()
+        {
+            // LoggerTool's log4net logger writes as log4net.config beside the program says.
+            log4net.Config.XmlConfigurator.ConfigureAndWatch(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log4net.config")));
+        }
+
         protected override void ConfigureIoC(IStyletIoCBuilder builder)
         {
             builder.Bind<ShellViewModel>().ToSelf().WithKey("MainWindow");

@@ -17,10 +17,15 @@ namespace Stylet
         internal override void Start(Application application)
         {
             Execute.Dispatcher = action => application.Dispatcher.Invoke(action);
+            OnStart();
             var container = new Container();
             ConfigureIoC(container);
             Container = container;
             container.Get<IWindowManager>().ShowWindow(container.Get<TRootViewModel>());
+        }
+
+        protected virtual void OnStart()
+        {
         }
 
         protected virtual void ConfigureIoC(IStyletIoCBuilder builder)
