@@ -13,6 +13,9 @@ namespace Stylet
 {
     public class ActionExtension : MarkupExtension
     {
+        // Bound through its MethodInfo, so that (object, EventArgs) serves any handler type.
+        private static readonly MethodInfo InvokeMethod = typeof(ActionInvoker).GetMethod(nameof(ActionInvoker.Invoke));
+
         public ActionExtension()
         {
         }
@@ -31,13 +34,13 @@ namespace Stylet
             var invoker = new ActionInvoker(element, Method);
             if (target?.TargetProperty is EventInfo eventInfo)
             {
-                return Delegate.CreateDelegate(eventInfo.EventHandlerType, invoker, nameof(ActionInvoker.Invoke));
+                return Delegate.CreateDelegate(eventInfo.EventHandlerType, invoker, InvokeMethod);
             }
             if (target?.TargetProperty is MethodInfo adder)
             {
                 // An attached event: its Add*Handler method takes the element and the handler.
                 var handlerType = adder.GetParameters()[1].ParameterType;
-                return Delegate.CreateDelegate(handlerType, invoker, nameof(ActionInvoker.Invoke));
+                return Delegate.CreateDelegate(handlerType, invoker, InvokeMethod);
             }
             return invoker;
         }
