@@ -1,9 +1,13 @@
-// Stand-in for MahApps.Metro (not served by the package registry here): MetroWindow, a plain
-// Window, and FlipView, a Selector that shows its selected item with buttons to the previous
+// Stand-in for MahApps.Metro (not served by the package registry here): MetroWindow, a Window
+// that can hide its close box, and FlipView, a Selector that shows its selected item with buttons to the previous
 // and next one, wrapping at both ends.
+using System;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using System.Windows.Interop;
 using System.Windows.Markup;
 
 [assembly: XmlnsDefinition("http://metro.mahapps.com/winfx/xaml/controls", "MahApps.Metro.Controls")]
@@ -20,25 +24,39 @@ namespace MahApps.Metro.Controls
             get => (bool)GetValue(ShowCloseButtonProperty);
             set => SetValue(ShowCloseButtonProperty, value);
         }
+
+        /// <summary>Without the close button the title bar has no system menu and so no close box.</summary>
+        protected override void OnSourceInitialized(EventArgs e)
+        {
+            base.OnSourceInitialized(e);
+            if (!ShowCloseButton)
+            {
+                var handle = new WindowInteropHelper(this).Handle;
+                SetWindowLong(handle, GwlStyle, GetWindowLong(handle, GwlStyle) & ~WsSysMenu);
+            }
+        }
+
+        private const int GwlStyle = -16;
+        private const int WsSysMenu = 0x80000;
+
+        [DllImport("user32.dll")]
+        private static extern int GetWindowLong(IntPtr hWnd, int nIndex);
+
+        [DllImport("user32.dll")]
+        private static extern int SetWindowLong(IntPtr hWnd, int nIndex, int dwNewLong);
     }
 
     public class FlipView : Selector
     {
-        private readonly ContentPresenter presenter = new ContentPresenter();
-
         public FlipView()
         {
-            var previous = new Button { Content = "<", HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Center };
-            var next = new Button { Content = ">", HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Center };
-            previous.Click += (s, e) => Flip(-1);
-            next.Click += (s, e) => Flip(1);
-            var grid = new Grid();
-            grid.Children.Add(presenter);
-            grid.Children.Add(previous);
-            grid.Children.Add(next);
-            var factory = new FrameworkElementFactory(typeof(ContentPresenter));
-            factory.SetValue(ContentPresenter.ContentProperty, grid);
-            Template = new ControlTemplate(typeof(FlipView)) { VisualTree = factory };
+            var presenter = new FrameworkElementFactory(typeof(ContentPresenter));
+            presenter.SetBinding(ContentPresenter.ContentProperty, new Binding(nameof(SelectedItem)) { RelativeSource = RelativeSource.TemplatedParent });
+            var grid = new FrameworkElementFactory(typeof(Grid));
+            grid.AppendChild(presenter);
+            grid.AppendChild(FlipButton("<", HorizontalAlignment.Left, -1));
+            grid.AppendChild(FlipButton(">", HorizontalAlignment.Right, 1));
+            Template = new ControlTemplate(typeof(FlipView)) { VisualTree = grid };
             Loaded += (s, e) =>
             {
                 if (SelectedIndex < 0 && Items.Count > 0)
@@ -48,18 +66,22 @@ namespace MahApps.Metro.Controls
             };
         }
 
+        private FrameworkElementFactory FlipButton(string content, HorizontalAlignment alignment, int step)
+        {
+            var button = new FrameworkElementFactory(typeof(Button));
+            button.SetValue(ContentControl.ContentProperty, content);
+            button.SetValue(HorizontalAlignmentProperty, alignment);
+            button.SetValue(VerticalAlignmentProperty, VerticalAlignment.Center);
+            button.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((s, e) => Flip(step)));
+            return button;
+        }
+
         private void Flip(int step)
         {
             if (Items.Count > 0)
             {
                 SelectedIndex = (SelectedIndex + step + Items.Count) % Items.Count;
             }
-        }
-
-        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
-        {
-            presenter.Content = SelectedItem;
-            base.OnSelectionChanged(e);
         }
     }
 }
