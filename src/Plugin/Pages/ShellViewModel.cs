@@ -1100,13 +1100,13 @@ namespace Plugin.Pages
                     UpdatePasswordMenuItemVisibility = Visibility.Visible;
                     ShellView.CustomDataGrid.CanUserSortColumns = true;
                 }
-                if (RealUserLoginResultData != null)
+                if (RealUserLoginResultData != null && DeviceMenuState)
                 {
                     RealUserLoginResultData.Clear();
                 }
                 // On this path the kept camera list is refilled from the rows currently shown, not
-                // from the message.
-                for (int i = 0; i < DataGridItems.Count; i++)
+                // from the message, while they are all devices; the errors-only rows are a part of it.
+                for (int i = 0; DeviceMenuState && i < DataGridItems.Count; i++)
                 {
                     RealUserLoginResultData.Add(DataGridItems[i]);
                 }
@@ -1387,6 +1387,12 @@ namespace Plugin.Pages
                     DeviceMenuState = false;
                     break;
 
+            }
+            // The grid's sort is cleared as on a login, so the rebuilt rows and thumbnails keep one order.
+            ShellView.CustomDataGrid.Items.SortDescriptions.Clear();
+            foreach (DataGridColumn item in ShellView.CustomDataGrid.Columns)
+            {
+                item.SortDirection = null;
             }
             UpdateDeviceAndThumblDataList();
         }
