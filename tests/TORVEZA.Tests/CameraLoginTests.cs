@@ -101,6 +101,8 @@ namespace TORVEZA.Tests
 
             database.DeleteUserCamera();
             Assert.Equal(Tuple.Create("", ""), database.GetUserCamera());
+            // Pooled connections keep the file open on Windows.
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
             Directory.Delete(Path.GetDirectoryName(path), true);
         }
     }

@@ -6,7 +6,7 @@ using System.Linq;
 namespace TORVEZA.Common
 {
     /// <summary>
-    /// 共有メモリ上のチャンネルNo→iPro設定プロセスIDの表。
+    /// 共有メモリ上のチャンネルNo→設定ツールのプロセスIDの表。
     /// The block has one slot per CameraChannelNoT value, each an Int32 channel number and an Int32
     /// process id; a slot with process id 0 is empty.
     /// </summary>
