@@ -1,5 +1,6 @@
 using Plugin.Pages;
 using System.Windows;
+using System.Windows.Controls;
 
 namespace Plugin.Common
 {
@@ -19,6 +20,28 @@ namespace Plugin.Common
         public static void SetPlaceHolder(DependencyObject obj, string value)
         {
             obj.SetValue(PlaceHolderProperty, value);
+        }
+
+        /// <summary>
+        /// A password box cannot be bound: it and the text box that shows the password (bound to the
+        /// view model) follow each other.
+        /// </summary>
+        public static void KeepPasswordInStep(PasswordBox passwordBox, TextBox textBox)
+        {
+            passwordBox.PasswordChanged += (s, e) =>
+            {
+                if (textBox.Text != passwordBox.Password)
+                {
+                    textBox.Text = passwordBox.Password;
+                }
+            };
+            textBox.TextChanged += (s, e) =>
+            {
+                if (passwordBox.Password != textBox.Text)
+                {
+                    passwordBox.Password = textBox.Text;
+                }
+            };
         }
 
         #region 附加参数

@@ -19,6 +19,7 @@ namespace Plugin.Pages.Login
             this.Topmost = true;
 
             InitializeComponent();
+            Plugin.Common.ControlAttachProperty.KeepPasswordInStep(pwdPassword, txtPassword);
 
             // A one-shot timer: after one second it clears Topmost and stops itself, so later the
             // window behaves like any other and can go behind other applications.
@@ -30,28 +31,6 @@ namespace Plugin.Pages.Login
             };
             timer.Interval = new TimeSpan(0, 0, 1);
             timer.Start();
-        }
-
-        /// <summary>
-        /// The typed password goes to the bound text box, which hands it to the view model.
-        /// </summary>
-        private void PwdPassword_PasswordChanged(object sender, RoutedEventArgs e)
-        {
-            if (txtPassword.Text != pwdPassword.Password)
-            {
-                txtPassword.Text = pwdPassword.Password;
-            }
-        }
-
-        /// <summary>
-        /// A password typed while it is shown goes back to the password box.
-        /// </summary>
-        private void TxtPassword_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
-        {
-            if (pwdPassword.Password != txtPassword.Text)
-            {
-                pwdPassword.Password = txtPassword.Text;
-            }
         }
     }
 }
