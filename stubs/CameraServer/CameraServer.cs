@@ -57,7 +57,8 @@ namespace CameraServer
         /// <summary>Starts answering for one camera on its port.</summary>
         public void Start(CameraConfig camera)
         {
-            var listener = new HttpListener();
+            // HttpListener asks for and reads the Basic credentials; Answer checks them.
+            var listener = new HttpListener { AuthenticationSchemes = AuthenticationSchemes.Basic };
             listener.Prefixes.Add("http://127.0.0.1:" + camera.Port + "/");
             listener.Start();
             _listeners.Add(listener);
@@ -85,7 +86,7 @@ namespace CameraServer
             var response = context.Response;
             try
             {
-                if (!IsAuthorized(request, camera))
+                if (!IsAuthorized(context, camera))
                 {
                     response.StatusCode = 401;
                     response.AddHeader("WWW-Authenticate", "Basic realm=\"camera\"");
@@ -128,15 +129,10 @@ namespace CameraServer
             }
         }
 
-        private static bool IsAuthorized(HttpListenerRequest request, CameraConfig camera)
+        private static bool IsAuthorized(HttpListenerContext context, CameraConfig camera)
         {
-            var header = request.Headers["Authorization"];
-            if (header == null || !header.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
-            {
-                return false;
-            }
-            var pair = Encoding.UTF8.GetString(Convert.FromBase64String(header.Substring(6).Trim()));
-            return pair == camera.UserName + ":" + camera.Password;
+            var identity = context.User?.Identity as HttpListenerBasicIdentity;
+            return identity != null && identity.Name == camera.UserName && identity.Password == camera.Password;
         }
 
         private static void WriteText(HttpListenerResponse response, string text)

@@ -36,7 +36,8 @@ namespace LantedorServer
     {
         public const string CameraListPath = "/api/v1/cameras";
 
-        private readonly HttpListener listener = new HttpListener();
+        // HttpListener asks for and reads the Basic credentials; Answer checks them.
+        private readonly HttpListener listener = new HttpListener { AuthenticationSchemes = AuthenticationSchemes.Basic };
         private readonly List<Camera> cameras;
         private readonly string userName;
         private readonly string password;
@@ -104,7 +105,7 @@ namespace LantedorServer
             {
                 response.StatusCode = 404;
             }
-            else if (!IsAuthorized(request.Headers["Authorization"]))
+            else if (!IsAuthorized(context))
             {
                 // The challenge makes the client send its credentials; wrong ones get it again.
                 response.StatusCode = 401;
@@ -122,23 +123,10 @@ namespace LantedorServer
             response.Close();
         }
 
-        private bool IsAuthorized(string authorization)
+        private bool IsAuthorized(HttpListenerContext context)
         {
-            if (authorization == null || !authorization.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
-            {
-                return false;
-            }
-            string pair;
-            try
-            {
-                pair = Encoding.UTF8.GetString(Convert.FromBase64String(authorization.Substring(6).Trim()));
-            }
-            catch (FormatException)
-            {
-                return false;
-            }
-            int colon = pair.IndexOf(':');
-            return colon >= 0 && pair.Substring(0, colon) == userName && pair.Substring(colon + 1) == password;
+            var identity = context.User?.Identity as HttpListenerBasicIdentity;
+            return identity != null && identity.Name == userName && identity.Password == password;
         }
     }
 
