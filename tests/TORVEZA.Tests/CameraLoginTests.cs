@@ -3,8 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using CameraServer;
 using Plugin.Common;
@@ -18,15 +16,6 @@ namespace TORVEZA.Tests
     /// </summary>
     public class CameraLoginTests
     {
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         /// <summary>Runs one login over the cameras and returns each callback's camera, waiting for one per camera.</summary>
         private static WPFLantedorCamera[] Run(ObservableCollection<WPFLantedorCamera> cameras, CancellationTokenSource cancel)
         {
@@ -42,8 +31,8 @@ namespace TORVEZA.Tests
         [Fact]
         public void LoginRun_FillsCameraDataAndGivesOkAndNg_OneCallbackEach()
         {
-            var port1 = FreePort();
-            var port2 = FreePort();
+            var port1 = LocalPort.Free();
+            var port2 = LocalPort.Free();
             using (var server = new CameraServer.CameraServer())
             {
                 server.Start(new CameraConfig { Port = port1, UserName = "admin", Password = "12345", Serial = "SN-1", Model = "LVN-X1210", Mac = "02-00-00-00-00-01", Title = "Gate & Door", Channels = 2 });
@@ -71,9 +60,9 @@ namespace TORVEZA.Tests
         {
             var cameras = new ObservableCollection<WPFLantedorCamera>
             {
-                new WPFLantedorCamera { Ip = "127.0.0.1", Port = FreePort() },
-                new WPFLantedorCamera { Ip = "127.0.0.1", Port = FreePort() },
-                new WPFLantedorCamera { Ip = "127.0.0.1", Port = FreePort() },
+                new WPFLantedorCamera { Ip = "127.0.0.1", Port = LocalPort.Free() },
+                new WPFLantedorCamera { Ip = "127.0.0.1", Port = LocalPort.Free() },
+                new WPFLantedorCamera { Ip = "127.0.0.1", Port = LocalPort.Free() },
             };
             var cancel = new CancellationTokenSource();
             cancel.Cancel();

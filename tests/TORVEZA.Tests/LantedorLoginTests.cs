@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using LantedorServer;
 using Plugin.Message;
@@ -27,7 +25,7 @@ namespace TORVEZA.Tests
 ]";
 
         private readonly string _file = Path.GetTempFileName();
-        private readonly int _port = FreePort();
+        private readonly int _port = LocalPort.Free();
         private readonly CameraListServer _server;
 
         public LantedorLoginTests()
@@ -41,15 +39,6 @@ namespace TORVEZA.Tests
         {
             _server.Stop();
             File.Delete(_file);
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         /// <summary>Runs the query and waits for the callback, which comes from a pool thread.</summary>
@@ -89,7 +78,7 @@ namespace TORVEZA.Tests
             Assert.False(refused.Item2);
             Assert.Empty(refused.Item1);
 
-            var unreachable = Query(FreePort(), "operator", "secret");
+            var unreachable = Query(LocalPort.Free(), "operator", "secret");
             Assert.False(unreachable.Item2);
             Assert.Empty(unreachable.Item1);
         }

@@ -1,7 +1,6 @@
 using MilestoneSDKWapper;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using Xunit;
@@ -14,10 +13,7 @@ namespace TORVEZA.Tests
         [Fact]
         public async Task BasicAuthReadsTokenAndGivesNullWhenRefused()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = LocalPort.Free();
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
