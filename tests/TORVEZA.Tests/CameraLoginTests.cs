@@ -16,11 +16,11 @@ namespace TORVEZA.Tests
     /// </summary>
     public class CameraLoginTests
     {
-        /// <summary>Runs one login over the cameras and returns each callback's camera, waiting for one per camera.</summary>
+        /// <summary>Runs one login over the cameras and returns each callback's camera, waiting for one per camera (one for no cameras).</summary>
         private static WPFLantedorCamera[] Run(ObservableCollection<WPFLantedorCamera> cameras, CancellationTokenSource cancel)
         {
             var reported = new ConcurrentQueue<WPFLantedorCamera>();
-            var done = new CountdownEvent(cameras.Count);
+            var done = new CountdownEvent(Math.Max(cameras.Count, 1));
             TaskHelper.Instance.CameraLoginAsyncCallback = camera => { reported.Enqueue(camera); done.Signal(); };
             TaskHelper.Instance.CameraLoginListAsync(cameras, cancel);
             Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
@@ -71,6 +71,14 @@ namespace TORVEZA.Tests
 
             Assert.Equal(3, reported.Length);
             Assert.All(cameras, camera => Assert.Equal(LoginResultEnum.Cancel, camera.LoginResult));
+        }
+
+        [Fact]
+        public void LoginRun_NoCameras_ReportsOnceWithNoCamera()
+        {
+            var reported = Run(new ObservableCollection<WPFLantedorCamera>(), new CancellationTokenSource());
+
+            Assert.Equal(new WPFLantedorCamera[] { null }, reported);
         }
 
         [Fact]

@@ -16,7 +16,8 @@ namespace Plugin.Common
         public static TaskHelper Instance { get; } = new TaskHelper();
 
         /// <summary>
-        /// Called once for each camera of a run on the UI thread, also for the cameras left after a cancel.
+        /// Called once for each camera of a run on the UI thread, also for the cameras left after a cancel;
+        /// once with null for a run with no cameras.
         /// </summary>
         public Action<WPFLantedorCamera> CameraLoginAsyncCallback { get; set; }
 
@@ -27,6 +28,10 @@ namespace Plugin.Common
         {
             var callback = CameraLoginAsyncCallback;
             var token = cancelToken.Token;
+            if (cameras.Count == 0)
+            {
+                Execute.OnUIThread(() => callback?.Invoke(null));
+            }
             foreach (var camera in cameras.ToList())
             {
                 Task.Run(() =>
