@@ -1812,6 +1812,10 @@ namespace Plugin.Pages
         public async void ContextMenuPreviewMouseDown()
         {
             WPFLantedorCamera selectCamera = DeviceDataGridSelectItem;
+            if (selectCamera == null)
+            {
+                return;
+            }
             // The context menu always targets the first channel: 0 for single-camera rows and 1
             // for multi-camera rows.
             int newNO = selectCamera.CameraCount <= 1 ? 0 : 1;
@@ -2028,8 +2032,12 @@ namespace Plugin.Pages
                 }
             }
 
-            // With no selection, the first row is used. This assumes the grid has at least one
-            // row.
+            // An empty grid has no row to select again.
+            if (DataGridItems.Count == 0)
+            {
+                return;
+            }
+            // With no selection, the first row is used.
             targetIndex = targetIndex < 0 ? 0 : targetIndex;
             var data = DataGridItems[targetIndex];
             if (data != null)
