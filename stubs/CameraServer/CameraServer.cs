@@ -57,8 +57,7 @@ namespace CameraServer
         /// <summary>Starts answering for one camera on its port.</summary>
         public void Start(CameraConfig camera)
         {
-            // HttpListener asks for and reads the Basic credentials; Answer checks them.
-            var listener = new HttpListener { AuthenticationSchemes = AuthenticationSchemes.Basic };
+            var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + camera.Port + "/");
             listener.Start();
             _listeners.Add(listener);
@@ -86,7 +85,7 @@ namespace CameraServer
             var response = context.Response;
             try
             {
-                if (!IsAuthorized(context, camera))
+                if (!IsAuthorized(request, camera))
                 {
                     response.StatusCode = 401;
                     response.AddHeader("WWW-Authenticate", "Basic realm=\"camera\"");
@@ -129,10 +128,17 @@ namespace CameraServer
             }
         }
 
-        private static bool IsAuthorized(HttpListenerContext context, CameraConfig camera)
+        // Read by hand: Mono's HttpListener with AuthenticationSchemes.Basic now and then loses
+        // the request that follows its own 401 challenge, and the client times out.
+        private static bool IsAuthorized(HttpListenerRequest request, CameraConfig camera)
         {
-            var identity = context.User?.Identity as HttpListenerBasicIdentity;
-            return identity != null && identity.Name == camera.UserName && identity.Password == camera.Password;
+            var header = request.Headers["Authorization"];
+            if (header == null || !header.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
+            {
+                return false;
+            }
+            var pair = Encoding.UTF8.GetString(Convert.FromBase64String(header.Substring(6).Trim()));
+            return pair == camera.UserName + ":" + camera.Password;
         }
 
         private static void WriteText(HttpListenerResponse response, string text)

@@ -36,8 +36,7 @@ namespace LantedorServer
     {
         public const string CameraListPath = "/api/v1/cameras";
 
-        // HttpListener asks for and reads the Basic credentials; Answer checks them.
-        private readonly HttpListener listener = new HttpListener { AuthenticationSchemes = AuthenticationSchemes.Basic };
+        private readonly HttpListener listener = new HttpListener();
         private readonly List<Camera> cameras;
         private readonly string userName;
         private readonly string password;
@@ -105,7 +104,7 @@ namespace LantedorServer
             {
                 response.StatusCode = 404;
             }
-            else if (!IsAuthorized(context))
+            else if (!IsAuthorized(request.Headers["Authorization"]))
             {
                 // The challenge makes the client send its credentials; wrong ones get it again.
                 response.StatusCode = 401;
@@ -123,10 +122,25 @@ namespace LantedorServer
             response.Close();
         }
 
-        private bool IsAuthorized(HttpListenerContext context)
+        // Read by hand: Mono's HttpListener with AuthenticationSchemes.Basic now and then loses
+        // the request that follows its own 401 challenge, and the client times out.
+        private bool IsAuthorized(string authorization)
         {
-            var identity = context.User?.Identity as HttpListenerBasicIdentity;
-            return identity != null && identity.Name == userName && identity.Password == password;
+            if (authorization == null || !authorization.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
+            {
+                return false;
+            }
+            string pair;
+            try
+            {
+                pair = Encoding.UTF8.GetString(Convert.FromBase64String(authorization.Substring(6).Trim()));
+            }
+            catch (FormatException)
+            {
+                return false;
+            }
+            int colon = pair.IndexOf(':');
+            return colon >= 0 && pair.Substring(0, colon) == userName && pair.Substring(colon + 1) == password;
         }
     }
 
