@@ -95,18 +95,29 @@ namespace TORVEZA.Tests
             {
                 Closed++;
             }
+
+            public void ShowView()
+            {
+                OnViewLoaded();
+            }
         }
 
         [Fact]
         public void ProgressWindowClosesOnCloseProgressWindowEvent()
         {
             var eventAggregator = new EventAggregator();
-            var progress = new ClosingProgress(eventAggregator);
+            var shown = new ClosingProgress(eventAggregator);
+            shown.ShowView();
+            // A refused login can answer before the dialog is shown: it closes once its view has loaded.
+            var notYetShown = new ClosingProgress(eventAggregator);
 
             eventAggregator.Publish(new CloseProgressWindowEvent());
             eventAggregator.Publish(new CloseProgressWindowEvent());
 
-            Assert.Equal(1, progress.Closed);
+            Assert.Equal(1, shown.Closed);
+            Assert.Equal(0, notYetShown.Closed);
+            notYetShown.ShowView();
+            Assert.Equal(1, notYetShown.Closed);
         }
     }
 }

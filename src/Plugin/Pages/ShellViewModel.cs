@@ -62,6 +62,11 @@ namespace Plugin.Pages
         private readonly IWindowManager _windowManager;
 
         /// <summary>
+        /// Progress dialog, made before it is shown so that it hears a close that comes first
+        /// </summary>
+        private ProgressWindowViewModel _progress;
+
+        /// <summary>
         /// EventAggregator
         /// </summary>
         private readonly IEventAggregator _eventAggregator;
@@ -820,6 +825,7 @@ namespace Plugin.Pages
             // The progress dialog is modal, so it is shown through a separate thread that marshals
             // onto the UI thread, and the caller continues. It is closed through
             // CloseProgressWindowEvent.
+            _progress = _container.Get<ProgressWindowViewModel>();
             Thread thr = new Thread(StartProgress);
             thr.Start();
         }
@@ -835,8 +841,7 @@ namespace Plugin.Pages
         }
         private void ShowProgressWidnow()
         {
-            ProgressWindowViewModel progressWindowViewModel = _container.Get<ProgressWindowViewModel>();
-            _windowManager.ShowDialog(progressWindowViewModel, this);
+            _windowManager.ShowDialog(_progress, this);
         }
         #endregion
 

@@ -313,6 +313,11 @@ namespace Plugin.Pages.Login
         private readonly IEventAggregator _eventAggregator;
         private readonly IWindowManager _windowManager;
         /// <summary>
+        /// progress dialog of the running query, made before it is shown so that it hears a close
+        /// that comes first
+        /// </summary>
+        private Progress.ProgressWindowViewModel _progress;
+        /// <summary>
         /// constructor of GeneticLoginWindowViewModel
         /// </summary>
         /// <param name="container"></param>
@@ -631,6 +636,7 @@ namespace Plugin.Pages.Login
             // The progress dialog is modal, so it is opened from a separate thread that marshals
             // back to the UI thread; this keeps LoginToLantedort from blocking until the dialog
             // closes.
+            _progress = _container.Get<Progress.ProgressWindowViewModel>();
             Thread prgThread = new Thread(this.StartProgress);
             prgThread.Start();
         }
@@ -651,8 +657,7 @@ namespace Plugin.Pages.Login
         /// </summary>
         void ShowProgressWidnow()
         {
-            var progress = _container.Get<Progress.ProgressWindowViewModel>();
-            _windowManager.ShowDialog(progress, this);
+            _windowManager.ShowDialog(_progress, this);
         }
 
 

@@ -728,11 +728,13 @@ namespace Plugin.Pages.Login
             // The dialog is shown from another thread that marshals back to the UI thread, so this
             // method does not block in ShowDialog and goes on to the token request. The dialog
             // appears once the await below yields.
+            // The dialog's view model is made first, so that it hears a close that comes before it
+            // is shown.
+            ProgressWindowViewModel progressWindowViewModel = _container.Get<ProgressWindowViewModel>();
             var loadingThread = new Thread(() =>
             {
                 Execute.OnUIThread(() =>
                 {
-                    ProgressWindowViewModel progressWindowViewModel = _container.Get<ProgressWindowViewModel>();
                     _windowManager.ShowDialog(progressWindowViewModel, this);
                 });
             });
