@@ -912,9 +912,8 @@ namespace Plugin.Pages
             SelectedRegisteredDevicesCountStr = CommonFunction.WordingInstace.GetWordingById(13050006) + " : " + DataGridItems.Count(c => c.IsSelected).ToString() + " /" + DataGridItems.Count.ToString();
             ThumbnailModel thumbModel = null;
             // Thumbnail models are reused by their flat position cameraCount and are only appended
-            // past the end. Rebuilding the list therefore overwrites existing entries in place. If
-            // the new list is shorter, old entries beyond cameraCount are left in
-            // DispThumblDataList.
+            // past the end. Rebuilding the list therefore overwrites existing entries in place; if
+            // the new list is shorter, UpdateDeviceAndThumblDataList drops the old entries beyond it.
             if (cameraCount < DispThumblDataList.Count)
             {
                 thumbModel = DispThumblDataList[cameraCount];
@@ -1482,7 +1481,8 @@ namespace Plugin.Pages
         private async void OpenGarsaVikConfigurationToolProcess(GarsaVikConfigurationToolStartUpClass garsavikInfo)
         {
             // Options and menu stay disabled while any settings tool is tracked. They are
-            // re-enabled only when the tracking dictionary becomes empty.
+            // re-enabled when the tracking dictionary is empty: after a launch that tracked no
+            // tool (missing tool, no window, failure), or when the last tracked tool closes.
             IsOptionCanUsed = false;
             IsMenuCanUsed = false;
 
@@ -1540,8 +1540,14 @@ namespace Plugin.Pages
                                     // mutex whose name is the MAC plus the memory suffix. The same
                                     // name must be used wherever this block is read or written.
                                     var mutex = CommonFunc.LockGlobalMutex(swithMac + "garsaVikAdvancedSettingsMemory");
-                                    cameraMemoryData.ReadData(_memoryMappedFile[swithMac]);
-                                    CommonFunc.ReleaseLockGlobalMutex(mutex);
+                                    try
+                                    {
+                                        cameraMemoryData.ReadData(_memoryMappedFile[swithMac]);
+                                    }
+                                    finally
+                                    {
+                                        CommonFunc.ReleaseLockGlobalMutex(mutex);
+                                    }
                                 }
                                 else
                                 {
@@ -1615,10 +1621,11 @@ namespace Plugin.Pages
                                     _dGarsaVikAdvancedSettingsDic.Add(garsavikInfo.MacAddress, inner);
                                 }
                                 CamSettingRestHome(false);
-                                // EnableRaisingEvents must be set for Exited to fire. The handler
-                                // then removes this channel from the tracking state.
+                                // EnableRaisingEvents must be set for Exited to fire. Exited comes on
+                                // a pool thread, so the handler runs on the UI thread, which owns the
+                                // tracking state, and removes this channel from it.
                                 exeProcess.EnableRaisingEvents = true;
-                                exeProcess.Exited += GarsaVikAdvancedSettingsProcess_Exited;                               
+                                exeProcess.Exited += (sender, e) => Execute.OnUIThread(() => GarsaVikAdvancedSettingsProcess_Exited(sender, e));
                             }
                             else
                             {
@@ -1637,10 +1644,12 @@ namespace Plugin.Pages
                                             this._dGarsaVikAdvancedSettingsDic.Remove(garsavikInfo.MacAddress);
                                             if (_memoryMappedFile.ContainsKey(garsavikInfo.MacAddress))
                                             {
+                                                this._memoryMappedFile[garsavikInfo.MacAddress].Dispose();
                                                 this._memoryMappedFile.Remove(garsavikInfo.MacAddress);
                                             }
                                             if (_memoryMappedFileClose.ContainsKey(garsavikInfo.MacAddress))
                                             {
+                                                this._memoryMappedFileClose[garsavikInfo.MacAddress].Dispose();
                                                 this._memoryMappedFileClose.Remove(garsavikInfo.MacAddress);
                                             }
                                         }
@@ -1648,14 +1657,20 @@ namespace Plugin.Pages
                                         {
                                             var cameraMemoryData = new CameraMemoryData();
                                             var mutex2 = CommonFunc.LockGlobalMutex(swithMac + "garsaVikAdvancedSettingsMemory");
-                                            cameraMemoryData.ReadData(_memoryMappedFile[garsavikInfo.MacAddress]);
-                                            var channelNo = (CameraChannelNoT)garsavikInfo.ChannelNo;
-                                            if (cameraMemoryData.ChannelIdDic.ContainsKey(channelNo))
+                                            try
                                             {
-                                                cameraMemoryData.ChannelIdDic.Remove(channelNo);
+                                                cameraMemoryData.ReadData(_memoryMappedFile[garsavikInfo.MacAddress]);
+                                                var channelNo = (CameraChannelNoT)garsavikInfo.ChannelNo;
+                                                if (cameraMemoryData.ChannelIdDic.ContainsKey(channelNo))
+                                                {
+                                                    cameraMemoryData.ChannelIdDic.Remove(channelNo);
+                                                }
+                                                cameraMemoryData.SaveData(_memoryMappedFile[garsavikInfo.MacAddress]);
                                             }
-                                            cameraMemoryData.SaveData(_memoryMappedFile[garsavikInfo.MacAddress]);
-                                            CommonFunc.ReleaseLockGlobalMutex(mutex2);
+                                            finally
+                                            {
+                                                CommonFunc.ReleaseLockGlobalMutex(mutex2);
+                                            }
                                         }
                                     }
                                 }
@@ -1696,6 +1711,11 @@ namespace Plugin.Pages
                 await Task.Delay(100);
                 CloseProgress();
                 this.garsaVikAdvancedSettingsShowing = false;
+                if (_dGarsaVikAdvancedSettingsDic.Count <= 0)
+                {
+                    IsOptionCanUsed = true;
+                    IsMenuCanUsed = true;
+                }
             }
         }
 
@@ -1759,16 +1779,22 @@ namespace Plugin.Pages
                 {
                     CameraMemoryData cameraMemoryData = new CameraMemoryData();
                     Mutex mutex = CommonFunc.LockGlobalMutex(mac + "garsaVikAdvancedSettingsMemory");
-                    cameraMemoryData.ReadData(_memoryMappedFile[mac]);
-                    var channelNoKey = (CameraChannelNoT)channelNo;
-                    if (cameraMemoryData.ChannelIdDic.ContainsKey(channelNoKey))
+                    try
                     {
-                        cameraMemoryData.ChannelIdDic.Remove(channelNoKey);
+                        cameraMemoryData.ReadData(_memoryMappedFile[mac]);
+                        var channelNoKey = (CameraChannelNoT)channelNo;
+                        if (cameraMemoryData.ChannelIdDic.ContainsKey(channelNoKey))
+                        {
+                            cameraMemoryData.ChannelIdDic.Remove(channelNoKey);
+                        }
+                        cameraMemoryData.SaveData(_memoryMappedFile[mac]);
                     }
-                    cameraMemoryData.SaveData(_memoryMappedFile[mac]);
-                    if (mutex != null)
+                    finally
                     {
-                        CommonFunc.ReleaseLockGlobalMutex(mutex);
+                        if (mutex != null)
+                        {
+                            CommonFunc.ReleaseLockGlobalMutex(mutex);
+                        }
                     }
                 }
                 else
@@ -1780,10 +1806,12 @@ namespace Plugin.Pages
             // tracked any more; the remaining channels still read and write the block.
             if (mac != null && !this._dGarsaVikAdvancedSettingsDic.ContainsKey(mac) && this._memoryMappedFile.ContainsKey(mac))
             {
+                this._memoryMappedFile[mac].Dispose();
                 this._memoryMappedFile.Remove(mac);
             }
             if (mac != null && !this._dGarsaVikAdvancedSettingsDic.ContainsKey(mac) && _memoryMappedFileClose.ContainsKey(mac))
             {
+                this._memoryMappedFileClose[mac].Dispose();
                 this._memoryMappedFileClose.Remove(mac);
             }
             int ipCount = _dGarsaVikAdvancedSettingsDic.Count();
