@@ -251,7 +251,7 @@ namespace Plugin.Control
         /// </summary>
         public static readonly
             DependencyProperty ThumbnailModelDataProperty =
-            DependencyProperty.Register("ThumbnailModelDataProperty", typeof(ThumbnailModel), typeof(ThumbnailControl), new PropertyMetadata(default(ThumbnailModel)));
+            DependencyProperty.Register("ThumbnailModelData", typeof(ThumbnailModel), typeof(ThumbnailControl), new PropertyMetadata(default(ThumbnailModel)));
 
 
         #endregion // コントロール用DependencyProperty
@@ -576,8 +576,8 @@ namespace Plugin.Control
                     return;
                 }
                 // Every plain focus arrival resets the box to read-only. The refocus queued by a
-                // double-click also lands here. It runs at Input priority, after the double-click
-                // handler has already set IsReadOnly to false.
+                // double-click also lands here, at Input priority, after the double-click handler
+                // has set IsReadOnly to false; that queued call then starts the edit again.
                 ctrl.IsReadOnly = true;
 
                 var target = ctrl.Template.FindName("Underline", ctrl) as MaterialDesignThemes.Wpf.Underline;
@@ -631,6 +631,14 @@ namespace Plugin.Control
             {
                 ctrl.Focus();
                 System.Windows.Input.Keyboard.Focus(ctrl);
+                // GotFocus has just set the box read-only and hidden the underline again, so the
+                // edit this double-click asked for is started once more on the new focus.
+                ctrl.IsReadOnly = false;
+                var underline = ctrl.Template.FindName("Underline", ctrl) as MaterialDesignThemes.Wpf.Underline;
+                if (underline != null)
+                {
+                    underline.Visibility = Visibility.Visible;
+                }
             }), System.Windows.Threading.DispatcherPriority.Input);
             if (ctrl == null)
             {

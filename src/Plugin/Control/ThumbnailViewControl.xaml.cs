@@ -622,6 +622,8 @@ namespace Plugin.Control
             if (index >= vm.PageThumblDataList.Count)
             {
                 tbc.Visibility = Visibility.Hidden;
+                // A hidden slot holds no item, so no frame marks it as selected.
+                tbc.ThumbnailId = -1;
                 return;
             }
             tbc.Visibility = Visibility.Visible;
