@@ -524,7 +524,8 @@ namespace Plugin.Pages.Detect
 
         /// <summary>
         /// Starts a login run over the current list with this dialog's credentials. It can be
-        /// called again to rerun, since it replaces the cancellation source and resets the counter.
+        /// called again to rerun, since it replaces the cancellation source and resets the counter,
+        /// the ring and the buttons.
         /// </summary>
         public void Initialize()
         {
@@ -542,6 +543,11 @@ namespace Plugin.Pages.Detect
             // 変数を初期化する
             this.taskComplatedCount = 0;
             this.isSuspensionFlag = false;
+            // A rerun shows the ring and enables cancel, not finish, until its last callback.
+            ProgressRingVisibility = Visibility.Visible;
+            ProgressStatesMessage = Visibility.Collapsed;
+            IsCanSuspension = true;
+            IsCanComplated = false;
             // 検出結果取得中
             this.DetectStatesTitle = CommonFunction.WordingInstace.GetWordingById(13060005);
             // 処理開始時間
@@ -583,6 +589,11 @@ namespace Plugin.Pages.Detect
             // 変数を初期化する
             this.taskComplatedCount = 0;
             this.isSuspensionFlag = false;
+            // A rerun shows the ring and enables cancel, not finish, until its last callback.
+            ProgressRingVisibility = Visibility.Visible;
+            ProgressStatesMessage = Visibility.Collapsed;
+            IsCanSuspension = true;
+            IsCanComplated = false;
 
             // Unlike Initialize, this takes the list and mode from the message and copies only the
             // password onto the cameras; each keeps its own user name.
