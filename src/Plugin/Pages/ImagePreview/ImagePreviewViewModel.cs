@@ -288,9 +288,9 @@ namespace Plugin.Pages.ImagePreview
         private async void UpdateCameraImageHandle(object sender, EventArgs e)
         {
             var t = DateTime.Now.Subtract(timeRecord);
-            // Stops once elapsed time falls within one second of 60; with a 3-second interval, the
-            // tick at 60 seconds is the last one.
-            if(Math.Abs(t.TotalSeconds - (60)) < 1)
+            // Stops once elapsed time comes within one second of 60, or a late tick has passed it;
+            // with a 3-second interval, the tick at 60 seconds is the last one.
+            if(t.TotalSeconds - (60) > -1)
             {
                 // stop timer after about 60 seconds. prevent resources from depletion
                 StopTimer();

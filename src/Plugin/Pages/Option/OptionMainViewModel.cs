@@ -164,11 +164,12 @@ namespace Plugin.Pages.Option
             this.SaveInStr = CommonFunction.WordingInstace.GetWordingById(13200016);
             this.GeneralStr = CommonFunction.WordingInstace.GetWordingById(13200019);
             this.VersionInformationStr = CommonFunction.WordingInstace.GetWordingById(13200035);
-            // The title starts on the save-path wording, matching the first menu entry, although
-            // no sub-page is shown until the selection changes.
+            // The title starts on the save-path wording, matching the first menu entry, whose
+            // sub-page is shown at once.
             this.MenuTitleStr = CommonFunction.WordingInstace.GetWordingById(13200016);
             this.WindowTitle = CommonFunction.WordingInstace.GetWordingById(13200001);
             this.OkStr = CommonFunction.WordingInstace.GetWordingById(11140001);
+            this.MenuSelectChanged();
         }
 
         /// <summary>

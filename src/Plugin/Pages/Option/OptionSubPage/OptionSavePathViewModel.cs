@@ -133,6 +133,7 @@ namespace Plugin.Pages.Option.OptionSubPage
                 messageBoxVM.MessageBoxWindowTitle = CommonFunction.WordingInstace.GetWordingById(11130050);
                 messageBoxVM.MessageBoxWindowMessage = CommonFunction.WordingInstace.GetWordingById(13280010);
                 this._windowManager.ShowDialog(messageBoxVM, this);
+                folderDialog.Dispose();
                 return;
             }
 
