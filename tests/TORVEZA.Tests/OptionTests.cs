@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Xml.Serialization;
 using Lorvolin.Bus.AdminConsole.AcWpfControl;
 using MilestoneSDKWapper;
 using Plugin.Common;
@@ -118,6 +119,26 @@ namespace TORVEZA.Tests
                 options.GetCameraTypeByWPFLantedorCamera(new WPFLantedorCamera() { Model = "LVN-X1210" }));
             Assert.Equal("", options.GetCameraTypeByWPFLantedorCamera(new WPFLantedorCamera() { Model = "LVN-X9999" }));
             Assert.Equal("", options.GetCameraTypeByWPFLantedorCamera(new WPFLantedorCamera()));
+        }
+
+        [Fact]
+        public void SettingsToolOptionData_CloneSavesTheSameValues()
+        {
+            var options = new OptionDataClass()
+            {
+                CertificateValid = true,
+                CertificateValidTime = true,
+                UserGUID = "0f8fad5b-d9cb-469f-a165-70867728950e",
+                LogTime = "2024/05/01",
+                LogStratTime = "2024/04/01"
+            };
+            Func<OptionDataClass, string> xml = data =>
+            {
+                var writer = new StringWriter();
+                new XmlSerializer(typeof(OptionDataClass)).Serialize(writer, data);
+                return writer.ToString();
+            };
+            Assert.Equal(xml(options), xml(options.Clone()));
         }
 
         [Fact]

@@ -222,8 +222,13 @@ namespace Lorvolin.Bus.AdminConsole.AcWpfControl
             optDataClone.ExtInstallMode = this.ExtInstallMode;// clone (2016/1/26)
             optDataClone.ExtAuthUseContent = this.ExtAuthUseContent;// clon (2016/1/29)
             optDataClone.WordIdDraw = this.WordIdDraw;
+            optDataClone.CertificateValid = this.CertificateValid;
+            optDataClone.CertificateValidTime = this.CertificateValidTime;
 
             optDataClone.UserInfoMessageCount = this.UserInfoMessageCount;
+            optDataClone.UserGUID = this.UserGUID;
+            optDataClone.LogTime = this.LogTime;
+            optDataClone.LogStratTime = this.LogStratTime;
 
             // KMS変更対応 START
             optDataClone.IsKmsDialogViewCheck = this.IsKmsDialogViewCheck;
