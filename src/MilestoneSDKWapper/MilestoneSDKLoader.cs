@@ -139,8 +139,9 @@ namespace MilestoneSDKWapper
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Console.WriteLine($"The assembly resolver was unable to load the assembly: {path} ({ex.Message})");
                 result = null;
             }
             return result;
