@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
+using Lorvolin.Bus.AdminConsole.AcWpfControl;
+using Plugin.Common;
 using TORVEZA.Common;
 using Xunit;
 
@@ -9,7 +13,8 @@ namespace TORVEZA.Tests
 {
     /// <summary>
     /// The settings tool's channel-to-process map in named shared memory, guarded by the global mutex
-    /// (ShellViewModel.OpenGarsaVikConfigurationToolProcess / ClearGarsaVikAdvancedSettingsDicMemory).
+    /// (ShellViewModel.OpenGarsaVikConfigurationToolProcess / ClearGarsaVikAdvancedSettingsDicMemory),
+    /// and the tool's binary-serialized start-up data.
     /// </summary>
     public class SettingsToolMemoryTests
     {
@@ -90,6 +95,20 @@ namespace TORVEZA.Tests
                     Assert.Equal((byte)'0', accessor.ReadByte(0));
                 }
             }
+        }
+
+        [Fact]
+        public void StartUpDataReadsBackAndOtherTypesAreRefused()
+        {
+            var startUp = new GarsaVikConfigurationToolStartUpClass { IpAddress = "127.0.0.1", MacAddress = "02-00-00-00-00-01", ChannelNo = 2, OptionDataClass = new OptionDataClass { Language = 1 } };
+
+            var read = SerializeHelper.DeserializeWithBinary<GarsaVikConfigurationToolStartUpClass>(SerializeHelper.SerializeToBinary(startUp));
+
+            Assert.Equal("02-00-00-00-00-01", read.MacAddress);
+            Assert.Equal(2, read.ChannelNo);
+            Assert.Equal(1, read.OptionDataClass.Language);
+            Assert.Equal(startUp.OptionDataClass.MenuUsedList.Select(m => m.MenuID), read.OptionDataClass.MenuUsedList.Select(m => m.MenuID));
+            Assert.Throws<SerializationException>(() => SerializeHelper.DeserializeWithBinary(SerializeHelper.SerializeToBinary(new List<string> { "camera" })));
         }
     }
 }

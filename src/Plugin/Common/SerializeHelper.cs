@@ -1,4 +1,8 @@
+using Lorvolin.Bus.AdminConsole.AcWpfControl;
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 
@@ -67,7 +71,8 @@ namespace Plugin.Common
         }
 
         /// <summary>
-        /// deserialize with binary
+        /// deserialize with binary: only the types of what this program serializes, the settings
+        /// tool's start-up data; any other type throws SerializationException
         /// </summary>
         /// <param name="data"></param>
         /// <returns></returns>
@@ -77,6 +82,7 @@ namespace Plugin.Common
             memoryStream.Write(data, 0, data.Length);
             memoryStream.Position = 0;
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new StartUpDataBinder();
 
             object result = formatter.Deserialize(memoryStream);
 
@@ -94,6 +100,24 @@ namespace Plugin.Common
         public static T DeserializeWithBinary<T>(byte[] data)
         {
             return (T)DeserializeWithBinary(data);
+        }
+
+        /// <summary>
+        /// binds only the types of GarsaVikConfigurationToolStartUpClass and its OptionDataClass
+        /// </summary>
+        private sealed class StartUpDataBinder : SerializationBinder
+        {
+            private static readonly Type[] StartUpDataTypes = { typeof(GarsaVikConfigurationToolStartUpClass), typeof(OptionDataClass), typeof(List<MenuUsedOneData>), typeof(MenuUsedOneData), typeof(MenuUsedOneData[]) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Array.Find(StartUpDataTypes, t => t.FullName == typeName && t.Assembly.FullName == assemblyName);
+                if (type == null)
+                {
+                    throw new SerializationException("type not allowed: " + typeName);
+                }
+                return type;
+            }
         }
     }
 }
