@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.ObjectModel;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using CameraServer;
 using Plugin.Common;
@@ -79,6 +82,28 @@ namespace TORVEZA.Tests
             var reported = Run(new ObservableCollection<WPFLantedorCamera>(), new CancellationTokenSource());
 
             Assert.Equal(new WPFLantedorCamera[] { null }, reported);
+        }
+
+        [Fact]
+        public void EncryptImageAnalysis_PlainJpegWithoutComment_IsNotEncrypted()
+        {
+            byte[] jpeg;
+            using (var bitmap = new Bitmap(64, 48))
+            using (var stream = new MemoryStream())
+            {
+                bitmap.Save(stream, ImageFormat.Jpeg);
+                jpeg = stream.ToArray();
+            }
+            var camera = new WPFLantedorCamera { EncryptImage = true };
+            var analysis = typeof(TaskHelper).Assembly.GetType("Plugin.Common.HttpHelper").GetMethod("EncryptImageAnalysis", BindingFlags.NonPublic | BindingFlags.Static);
+
+            analysis.Invoke(null, new object[] { jpeg, camera });
+            Assert.False(camera.EncryptImage);
+
+            // A comment segment with the frame encryption mark (0x26 ... mode 1) is still read.
+            var marked = jpeg.Take(2).Concat(new byte[] { 0xFF, 0xFE, 0, 7, 0x26, 0, 0, 0, 1 }).Concat(jpeg.Skip(2)).ToArray();
+            analysis.Invoke(null, new object[] { marked, camera });
+            Assert.True(camera.EncryptImage);
         }
 
         [Fact]

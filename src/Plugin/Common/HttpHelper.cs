@@ -665,6 +665,16 @@ namespace Plugin.Common
 
             // JPEG Image Comment Start[2 Bytes]
             int indexOfImageStart = Array.IndexOf<byte>(arrayRes, (byte)JPEG_COM_ID);
+            // only a 0xFE right after 0xFF starts it: image data holds 0xFE bytes too
+            while (indexOfImageStart != -1 && (indexOfImageStart == 0 || arrayRes[indexOfImageStart - 1] != (byte)(JPEG_COM_ID >> 8)))
+            {
+                indexOfImageStart = Array.IndexOf<byte>(arrayRes, (byte)JPEG_COM_ID, indexOfImageStart + 1);
+            }
+            // no comment segment: not an encrypted image
+            if (indexOfImageStart == -1)
+            {
+                return;
+            }
             // JPEG Image Comment Data Size(It include "Comment Start")[2 Bytes]
             short jpegImageDataSize = System.Net.IPAddress.NetworkToHostOrder(BitConverter.ToInt16(arrayRes, indexOfImageStart + 1));
 
