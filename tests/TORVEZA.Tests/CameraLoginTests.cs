@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -82,6 +83,25 @@ namespace TORVEZA.Tests
             var reported = Run(new ObservableCollection<WPFLantedorCamera>(), new CancellationTokenSource());
 
             Assert.Equal(new WPFLantedorCamera[] { null }, reported);
+        }
+
+        [Fact]
+        public void GetCameraInfo_FillsMacAndModelFromTheCamera()
+        {
+            var port = LocalPort.Free();
+            using (var server = new CameraServer.CameraServer())
+            {
+                server.Start(new CameraConfig { Port = port, UserName = "admin", Password = "12345", Serial = "SN-1", Model = "LVN-X1210", Mac = "02-00-00-00-00-01", Title = "Gate" });
+                var camera = new WPFLantedorCamera { Ip = "127.0.0.1", Port = port, UserName = "admin", Password = "12345" };
+
+                var result = (KeyValuePair<bool, string>)typeof(TaskHelper).Assembly.GetType("Plugin.Common.HttpHelper")
+                    .GetMethod("GetCameraInfo").Invoke(null, new object[] { camera });
+
+                Assert.True(result.Key);
+                Assert.Equal("02-00-00-00-00-01", camera.MacAddress);
+                Assert.Equal("LVN-X1210", camera.Model);
+                Assert.Equal("LVN-X1210", camera.CameraName);
+            }
         }
 
         [Fact]

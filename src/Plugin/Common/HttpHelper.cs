@@ -252,11 +252,11 @@ namespace Plugin.Common
             string url = "";
             if (!camera.IsHttps)
             {
-                url = HTTP + camera.Ip + ":" + camera.Port.ToString() + "/cgi-bin/getdata?req=" + CAMTITLE;
+                url = HTTP + camera.Ip + ":" + camera.Port.ToString() + "/cgi-bin/getinfo?file=1";
             }
             else
             {
-                url = HTTPS + camera.Ip + ":" + camera.Port.ToString() + "/cgi-bin/getdata?req=" + CAMTITLE;
+                url = HTTPS + camera.Ip + ":" + camera.Port.ToString() + "/cgi-bin/getinfo?file=1";
             }
             KeyValuePair<bool, string> restul = new KeyValuePair<bool, string>();
             System.Net.HttpWebRequest request = null;
