@@ -549,7 +549,6 @@ namespace Plugin.Common
                 resStream.Dispose();
                 response.Close();
                 response.Dispose();
-                restul = new KeyValuePair<bool, string>(true, response.StatusCode.ToString());
             }
             catch (System.Net.WebException)
             {
