@@ -136,9 +136,10 @@ namespace Plugin.Common
                     restul = new KeyValuePair<bool, string>(true, response.StatusCode.ToString());
                 }
             }
-            catch (System.Net.WebException)
+            catch (System.Net.WebException ex)
             {
                 string statusCode = System.Net.HttpStatusCode.InternalServerError.ToString();
+                response = response ?? (ex.Response as System.Net.HttpWebResponse);
                 if (response != null)
                 {
                     statusCode = response.StatusCode.ToString();
@@ -219,9 +220,10 @@ namespace Plugin.Common
                     restul = new KeyValuePair<bool, string>(true, response.StatusCode.ToString());
                 }
             }
-            catch (System.Net.WebException)
+            catch (System.Net.WebException ex)
             {
                 string statusCode = System.Net.HttpStatusCode.InternalServerError.ToString();
+                response = response ?? (ex.Response as System.Net.HttpWebResponse);
                 if (response != null)
                 {
                     statusCode = response.StatusCode.ToString();
@@ -298,9 +300,10 @@ namespace Plugin.Common
                     restul = new KeyValuePair<bool, string>(true, response.StatusCode.ToString());
                 }
             }
-            catch (System.Net.WebException)
+            catch (System.Net.WebException ex)
             {
                 string statusCode = System.Net.HttpStatusCode.InternalServerError.ToString();
+                response = response ?? (ex.Response as System.Net.HttpWebResponse);
                 if (response != null)
                 {
                     statusCode = response.StatusCode.ToString();
@@ -405,9 +408,10 @@ namespace Plugin.Common
                 response.Close();
                 response.Dispose();
             }
-            catch (System.Net.WebException)
+            catch (System.Net.WebException ex)
             {
                 string statusCode = System.Net.HttpStatusCode.InternalServerError.ToString();
+                response = response ?? (ex.Response as System.Net.HttpWebResponse);
                 if (response != null)
                 {
                     statusCode = response.StatusCode.ToString();
@@ -550,9 +554,10 @@ namespace Plugin.Common
                 response.Close();
                 response.Dispose();
             }
-            catch (System.Net.WebException)
+            catch (System.Net.WebException ex)
             {
                 string statusCode = System.Net.HttpStatusCode.InternalServerError.ToString();
+                response = response ?? (ex.Response as System.Net.HttpWebResponse);
                 if (response != null)
                 {
                     statusCode = response.StatusCode.ToString();
