@@ -60,6 +60,22 @@ namespace TORVEZA.Tests
         }
 
         [Fact]
+        public void LoginRun_TitleWithComma_IsTheCameraName()
+        {
+            var port = LocalPort.Free();
+            using (var server = new CameraServer.CameraServer())
+            {
+                server.Start(new CameraConfig { Port = port, UserName = "admin", Password = "12345", Serial = "SN-1", Model = "LVN-X1210", Mac = "02-00-00-00-00-01", Title = "Lobby, North" });
+                var camera = new WPFLantedorCamera { Ip = "127.0.0.1", Port = port, UserName = "admin", Password = "12345", CameraName = "from server" };
+
+                Run(new ObservableCollection<WPFLantedorCamera> { camera }, new CancellationTokenSource());
+
+                Assert.Equal(LoginResultEnum.OK, camera.LoginResult);
+                Assert.Equal("Lobby, North", camera.CameraName);
+            }
+        }
+
+        [Fact]
         public void LoginRun_Cancelled_StillReportsEveryCamera()
         {
             var cameras = new ObservableCollection<WPFLantedorCamera>

@@ -119,7 +119,7 @@ namespace Plugin.Common
                         data = HttpUtility.HtmlDecode(data);
                         if (!string.IsNullOrEmpty(data))
                         {
-                            string[] cameraInfoData = data.Split(SerializeHelper.ConvertToString(new byte[] { (byte)CAMERAGETDATASPEPARAPOR })[0]);
+                            string[] cameraInfoData = data.Split(new char[] { SerializeHelper.ConvertToString(new byte[] { (byte)CAMERAGETDATASPEPARAPOR })[0] }, 2);
                             if (cameraInfoData != null && cameraInfoData.Length == 2 && cameraInfoData[0].Equals(CAMTITLE))
                             {
                                 if (!cameraInfoData[1].Equals("Not support"))
