@@ -160,8 +160,7 @@ namespace Plugin.Control
             set { SetValue(IsIconTypeProperty, value); }
         }
         /// <summary>
-        /// The registered name "ThumbnailModelDataProperty" is not the same as the CLR property
-        /// name. Bindings must use the registered name to reach this value.
+        /// サムネイルモデルクラス
         /// </summary>
         public ThumbnailModel ThumbnailModelData
         {

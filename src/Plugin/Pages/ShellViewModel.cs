@@ -1485,6 +1485,7 @@ namespace Plugin.Pages
             // tool (missing tool, no window, failure), or when the last tracked tool closes.
             IsOptionCanUsed = false;
             IsMenuCanUsed = false;
+            bool isLaunchFlagTaken = false;
 
             try
             {
@@ -1505,11 +1506,12 @@ namespace Plugin.Pages
                     processStartInfo.Arguments = sb.ToString();
 
                     // This flag allows only one launch at a time. A second request while a launch
-                    // is in progress is dropped rather than queued, and the finally block clears
-                    // the flag.
+                    // is in progress is dropped rather than queued, and the finally block of the
+                    // launch that took the flag clears it.
                     if (!this.garsaVikAdvancedSettingsShowing)
                     {
                         garsaVikAdvancedSettingsShowing = true;
+                        isLaunchFlagTaken = true;
                         Process exeProcess = null;
 
                         var swithMac = garsavikInfo.MacAddress;
@@ -1554,13 +1556,17 @@ namespace Plugin.Pages
                                     // The first tool for a MAC creates both the channel-to-process
                                     // block and a separate close-flag block, which is initialised
                                     // to "0". Later tools for the same MAC only read and extend
-                                    // the existing block.
-                                    this._memoryMappedFile.Add(swithMac, 
-                                        CommonFunc.CreateOrOpenMemory(swithMac + "garsaVikAdvancedSettingsMemory", 
-                                                                   cameraMemoryData.TotalSize));
-                                    this._memoryMappedFileClose.Add(garsavikInfo.MacAddress,
-                                        CommonFunc.CreateOrOpenMemory(garsavikInfo.MacAddress + "garsaVikAdvancedSettingsMemoryClose",
-                                                                   "0".Length));
+                                    // the existing block. The handles are added on the UI thread,
+                                    // where a closing tool removes its MAC's handles.
+                                    Execute.OnUIThread(() =>
+                                    {
+                                        this._memoryMappedFile.Add(swithMac, 
+                                            CommonFunc.CreateOrOpenMemory(swithMac + "garsaVikAdvancedSettingsMemory", 
+                                                                       cameraMemoryData.TotalSize));
+                                        this._memoryMappedFileClose.Add(garsavikInfo.MacAddress,
+                                            CommonFunc.CreateOrOpenMemory(garsavikInfo.MacAddress + "garsaVikAdvancedSettingsMemoryClose",
+                                                                       "0".Length));
+                                    });
                                     CommonFunc.SaveDataToMemory(this._memoryMappedFileClose[garsavikInfo.MacAddress], "0",
                                         garsavikInfo.MacAddress + "garsaVikAdvancedSettingsMemoryClose");
                                 }
@@ -1710,8 +1716,12 @@ namespace Plugin.Pages
                 // open even when the launch finished quickly.
                 await Task.Delay(100);
                 CloseProgress();
-                this.garsaVikAdvancedSettingsShowing = false;
-                if (_dGarsaVikAdvancedSettingsDic.Count <= 0)
+                if (isLaunchFlagTaken)
+                {
+                    this.garsaVikAdvancedSettingsShowing = false;
+                }
+                // While another launch holds the flag, that launch gives options and menu back.
+                if (_dGarsaVikAdvancedSettingsDic.Count <= 0 && !this.garsaVikAdvancedSettingsShowing)
                 {
                     IsOptionCanUsed = true;
                     IsMenuCanUsed = true;
