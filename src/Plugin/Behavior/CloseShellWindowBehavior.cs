@@ -38,12 +38,12 @@ namespace Plugin.Behavior
         {
             // Any change of the value closes the window, false as well as true, but setting the
             // same value again raises no change.
-            var obj = ((CloseShellWindowBehavior)d).AssociatedObject;
+            var window = ((CloseShellWindowBehavior)d).AssociatedObject;
             // The binding can change before the behavior is attached, when there is no window to
             // close.
-            if (obj != null)
+            if (window != null)
             {
-                obj.Close();
+                window.Close();
             }
 
         }

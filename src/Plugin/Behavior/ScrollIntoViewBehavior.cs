@@ -36,21 +36,21 @@ namespace Plugin.Behavior
         {
             // SelectDeviceId is used as the row index into Items, not matched against a device
             // field.
-            var Beh = (ScrollIntoViewBehavior)d;
-            var obj = Beh.AssociatedObject;
+            var behavior = (ScrollIntoViewBehavior)d;
+            var dataGrid = behavior.AssociatedObject;
             // The default of -1 and any index outside the row count are ignored, so an empty or
             // shorter grid never throws.
-            if (obj != null && obj.Items.Count > 0
-                && Beh.SelectDeviceId >= 0 && Beh.SelectDeviceId < obj.Items.Count)
+            if (dataGrid != null && dataGrid.Items.Count > 0
+                && behavior.SelectDeviceId >= 0 && behavior.SelectDeviceId < dataGrid.Items.Count)
             {
-                var item = obj.Items[Beh.SelectDeviceId];
+                var item = dataGrid.Items[behavior.SelectDeviceId];
                 // Scrolling comes before selection so the row is realized when it becomes
                 // selected.
-                obj.ScrollIntoView(item);
-                obj.SelectedItem = item;
+                dataGrid.ScrollIntoView(item);
+                dataGrid.SelectedItem = item;
                 // The layout is forced so the scrolled position applies before control returns to
                 // the caller.
-                obj.UpdateLayout();
+                dataGrid.UpdateLayout();
             }
         }
     }

@@ -10,7 +10,7 @@ using Plugin.Model;
 namespace Plugin.Control
 {
     /// <summary>
-    /// レシピ選択用UserControl
+    /// サムネイル表示用UserControl
     /// </summary>
     public partial class ThumbnailControl : System.Windows.Controls.UserControl
     {
@@ -67,7 +67,7 @@ namespace Plugin.Control
         }
 
         /// <summary>
-        /// サムネイルのレシピID
+        /// サムネイルのID
         /// </summary>
         public int ThumbnailId
         {
@@ -353,19 +353,19 @@ namespace Plugin.Control
         /// <param name="e"></param>
         private static void ChangedCtrlTitle(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var s = d as ThumbnailControl;
-            if (s == null)
+            var ctrl = d as ThumbnailControl;
+            if (ctrl == null)
             {
                 return;
             }
             // Cleared first, so a null title shows empty text rather than the previous title.
-            s.lbl_Model.Text = string.Empty;
-            var s1 = e.NewValue as string;
-            if (s1 == null)
+            ctrl.lbl_Model.Text = string.Empty;
+            var title = e.NewValue as string;
+            if (title == null)
             {
                 return;
             }
-            s.lbl_Model.Text = s1;
+            ctrl.lbl_Model.Text = title;
         }
         /// <summary>
         /// サムネイル画像表示命令発行時のコールバック
@@ -374,22 +374,21 @@ namespace Plugin.Control
         /// <param name="e"></param>
         private static void ChangedDispImage(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var s = d as ThumbnailControl;
-            if (s == null)
+            var ctrl = d as ThumbnailControl;
+            if (ctrl == null)
             {
                 return;
             }
             // Cleared first, so a null image or a non-bitmap source leaves no stale picture.
-            s.img_Thumbnail.Source = null;
-            var s1 = e.NewValue as Image;
-            if (s1 == null)
+            ctrl.img_Thumbnail.Source = null;
+            var image = e.NewValue as Image;
+            if (image == null)
             {
                 return;
             }
             // Only the Source of the given Image is used, and it is kept only if it is a
             // BitmapSource. Any other source type leaves the thumbnail empty.
-            var s2 = s1.Source as BitmapSource;
-            s.img_Thumbnail.Source = s2;
+            ctrl.img_Thumbnail.Source = image.Source as BitmapSource;
         }
         /// <summary>
         /// サムネイルの撮影時間表示命令時のコールバック
@@ -398,25 +397,25 @@ namespace Plugin.Control
         /// <param name="e"></param>
         private static void ChangeTime(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var s = d as ThumbnailControl;
-            if (s == null)
+            var ctrl = d as ThumbnailControl;
+            if (ctrl == null)
             {
                 return;
             }
-            var s1 = e.NewValue as string;
+            var time = e.NewValue as string;
             // A null or empty capture time hides both the time box and the zoom or settings
             // button. A non-empty time shows both again. This overrides whatever IsDispZoomButton
             // was set to before.
-            if (System.String.IsNullOrEmpty(s1))
+            if (System.String.IsNullOrEmpty(time))
             {
-                s.btn_Zoom.Visibility = Visibility.Hidden;
-                s.lbl_Time.Visibility = Visibility.Hidden;
-                s.lbl_Time.Text = string.Empty;
+                ctrl.btn_Zoom.Visibility = Visibility.Hidden;
+                ctrl.lbl_Time.Visibility = Visibility.Hidden;
+                ctrl.lbl_Time.Text = string.Empty;
                 return;
             }
-            s.btn_Zoom.Visibility = Visibility.Visible;
-            s.lbl_Time.Visibility = Visibility.Visible;
-            s.lbl_Time.Text = s1;
+            ctrl.btn_Zoom.Visibility = Visibility.Visible;
+            ctrl.lbl_Time.Visibility = Visibility.Visible;
+            ctrl.lbl_Time.Text = time;
         }
         /// <summary>
         /// ツールチップ表示命令時のコールバック
@@ -425,14 +424,14 @@ namespace Plugin.Control
         /// <param name="e"></param>
         private static void ChangeToolTip(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var s = d as ThumbnailControl;
-            if (s == null)
+            var ctrl = d as ThumbnailControl;
+            if (ctrl == null)
             {
                 return;
             }
-            var s1 = e.NewValue as string;
+            var toolTipText = e.NewValue as string;
             // A null tooltip keeps the previous tooltip. It is not cleared.
-            if (s1 == null)
+            if (toolTipText == null)
             {
                 return;
             }
@@ -440,14 +439,14 @@ namespace Plugin.Control
             // The tooltip is anchored at half that height. For example, an image 180 high gives an
             // anchor at 90 and a vertical offset of 18. Before layout, ActualHeight is 0, so both
             // become 0.
-            var s2 = (int)s.img_Thumbnail.ActualHeight / 2;
-            var ctrl = new ToolTip();
-            ctrl.Placement = System.Windows.Controls.Primitives.PlacementMode.Right;
-            ctrl.PlacementRectangle = new Rect(0, s2, 0, 0);
-            ctrl.HorizontalOffset = 10;
-            ctrl.VerticalOffset = (s2 / 5);
-            ctrl.Content = s1;
-            s.img_Thumbnail.ToolTip = ctrl;
+            var halfHeight = (int)ctrl.img_Thumbnail.ActualHeight / 2;
+            var toolTip = new ToolTip();
+            toolTip.Placement = System.Windows.Controls.Primitives.PlacementMode.Right;
+            toolTip.PlacementRectangle = new Rect(0, halfHeight, 0, 0);
+            toolTip.HorizontalOffset = 10;
+            toolTip.VerticalOffset = (halfHeight / 5);
+            toolTip.Content = toolTipText;
+            ctrl.img_Thumbnail.ToolTip = toolTip;
         }
         /// <summary>
         /// フォントサイズ変更コールバック
@@ -456,20 +455,20 @@ namespace Plugin.Control
         /// <param name="e"></param>
         private static void ChangeTextFontSize(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var s = d as ThumbnailControl;
-            if (s == null)
+            var ctrl = d as ThumbnailControl;
+            if (ctrl == null)
             {
                 return;
             }
-            var s1 = (double)e.NewValue;
+            var fontSize = (double)e.NewValue;
             // NaN (the default), zero and negative sizes fail this test, so the TextBlock and
             // TextBox keep their current font size.
-            if (!(s1 > 0))
+            if (!(fontSize > 0))
             {
                 return;
             }
-            s.lbl_Time.FontSize = s1;
-            s.lbl_Model.FontSize = s1;
+            ctrl.lbl_Time.FontSize = fontSize;
+            ctrl.lbl_Model.FontSize = fontSize;
         }
 
 
@@ -480,14 +479,14 @@ namespace Plugin.Control
         /// <param name="e"></param>
         private static void ChangeTextFontFamily(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var s = d as ThumbnailControl;
-            if (s == null)
+            var ctrl = d as ThumbnailControl;
+            if (ctrl == null)
             {
                 return;
             }
-            var s1 = (FontFamily)e.NewValue;
-            s.lbl_Time.FontFamily = s1;
-            s.lbl_Model.FontFamily = s1;
+            var fontFamily = (FontFamily)e.NewValue;
+            ctrl.lbl_Time.FontFamily = fontFamily;
+            ctrl.lbl_Model.FontFamily = fontFamily;
         }
         private void btn_Zoom_Click(object sender, RoutedEventArgs e)
         {
@@ -512,14 +511,14 @@ namespace Plugin.Control
         /// <param name="e"></param>
         private static void ChangeFontColor(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var s = d as ThumbnailControl;
-            if (s == null)
+            var ctrl = d as ThumbnailControl;
+            if (ctrl == null)
             {
                 return;
             }
-            var s1 = (SolidColorBrush)e.NewValue;
-            s.lbl_Time.Foreground = s1;
-            s.lbl_Model.Foreground = s1;
+            var brush = (SolidColorBrush)e.NewValue;
+            ctrl.lbl_Time.Foreground = brush;
+            ctrl.lbl_Model.Foreground = brush;
         }
 
         /// <summary>
@@ -529,15 +528,15 @@ namespace Plugin.Control
         /// <param name="e"></param>
         private static void ChangeTextBoxIsreadOnly(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var s = d as ThumbnailControl;
-            if (s == null)
+            var ctrl = d as ThumbnailControl;
+            if (ctrl == null)
             {
                 return;
             }
             // TextBoxIsReadOnly disables the whole TextBox rather than setting IsReadOnly, because
             // IsReadOnly is switched by the focus and double-click handlers. Disabling it also
             // stops the double-click from starting an edit.
-            s.lbl_Time.IsEnabled = !((bool)e.NewValue);
+            ctrl.lbl_Time.IsEnabled = !((bool)e.NewValue);
         }
 
         private void lbl_Time_LostFocus(object sender, RoutedEventArgs e)
@@ -670,8 +669,8 @@ namespace Plugin.Control
             {
                 return;
             }
-            var updateType = (bool)e.NewValue;
-            if (updateType)
+            var isIconType = (bool)e.NewValue;
+            if (isIconType)
             {
                 // True shows the settings icon and false shows the zoom-up icon. Both resources
                 // must be reachable from this control. FindResource throws if either is missing.

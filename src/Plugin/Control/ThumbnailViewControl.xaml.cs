@@ -102,7 +102,7 @@ namespace Plugin.Control
 
         public static ThumbnailControl SelectThumbnailControl;
 
-        public int _tempNo;
+        public int _selectedNo;
 
         public int PageStartIndex;
 
@@ -210,9 +210,9 @@ namespace Plugin.Control
 
                 int Thumbnail_id = WThumbnail.ThumbnailId;
 
-                _tempNo = WThumbnail.ThumbnailModelData.No;
+                _selectedNo = WThumbnail.ThumbnailModelData.No;
 
-                // Read-only thumbnails keep _tempNo updated but do not change the selection list
+                // Read-only thumbnails keep _selectedNo updated but do not change the selection list
                 // or the frame.
                 if (WThumbnail.TextBoxIsReadOnly) return;
 
@@ -241,7 +241,7 @@ namespace Plugin.Control
 
         /// <summary>
         /// Draws the selection border only on the page now shown; a slot is marked when its id is
-        /// in the selection list and its model No equals _tempNo, and every other slot's border is
+        /// in the selection list and its model No equals _selectedNo, and every other slot's border is
         /// cleared.
         /// </summary>
         private void SelectThumbnailFrame()
@@ -265,7 +265,7 @@ namespace Plugin.Control
                         // Negative ids are never framed, even when the list contains them.
                         if (vm.SelectThumnailIDList.Contains(Wtbc.ThumbnailId) && Wtbc.ThumbnailId >= 0)
                         {
-                            if (Wtbc.ThumbnailModelData.No == _tempNo)
+                            if (Wtbc.ThumbnailModelData.No == _selectedNo)
                             {
                                 Wtbc.BorderBrush = (SolidColorBrush)Application.Current.FindResource("SelectThumbnailLine");
                                 Wtbc.BorderThickness = new Thickness(2);
@@ -355,14 +355,14 @@ namespace Plugin.Control
                             {
                                 // The flag picks the expected model No: 1 for a multi item, 0
                                 // otherwise, so only the matching slot keeps the frame.
-                                ctrl._tempNo = 1;
+                                ctrl._selectedNo = 1;
                             }
                             else if (!Wtbc.ThumbnailModelData.IsMulti)
                             {
-                                ctrl._tempNo = 0;
+                                ctrl._selectedNo = 0;
                             }
 
-                            if (Wtbc.ThumbnailModelData.No == ctrl._tempNo)
+                            if (Wtbc.ThumbnailModelData.No == ctrl._selectedNo)
                             {
                                 Wtbc.BorderBrush = (SolidColorBrush)Application.Current.FindResource("SelectThumbnailLine");
                                 Wtbc.BorderThickness = new Thickness(2);
@@ -509,7 +509,7 @@ namespace Plugin.Control
                 ShellViewModel vm = (ShellViewModel)DataContext;
                 if (vm != null)
                 {
-                    double temp = 0;
+                    double fitCount = 0;
                     if (this.stk_Thumbnail_Page1.Children.Count > 0)
                     {
                         // ActualWidth divided by the first thumbnail's desired width; before
@@ -517,17 +517,17 @@ namespace Plugin.Control
                         // DrawImageNum.
                         double canNum = this.flp_Thumbnail.ActualWidth/ this.stk_Thumbnail_Page1.Children[0].DesiredSize.Width;
                         if (double.IsNaN(canNum)) return;
-                        temp = Math.Floor(canNum);
+                        fitCount = Math.Floor(canNum);
                         // Worked numbers: canNum 4.3 floors to 4, minus 0.9 is 3.1, which is below
                         // 4.3 so it becomes 4.1 and casts to 4 whole thumbnails. When canNum is
                         // already whole, e.g. 4.0, the result is still 4.
-                        temp -= 0.9;
-                        if (temp <= canNum) temp++;
+                        fitCount -= 0.9;
+                        if (fitCount <= canNum) fitCount++;
                         // Zero or a negative result, as when the control is narrower than one
                         // thumbnail, is stored as zero.
-                        if (temp > 0)
+                        if (fitCount > 0)
                         {
-                            vm.DrawImageNum = (int)temp;
+                            vm.DrawImageNum = (int)fitCount;
                         }
                         else
                         {
@@ -562,14 +562,14 @@ namespace Plugin.Control
                 ThumbnailViewControl ctrl = d as ThumbnailViewControl;
                 if (ctrl != null)
                 {
-                    SolidColorBrush s = (SolidColorBrush)Application.Current.FindResource("ForeColorBase");
+                    SolidColorBrush foreColor = (SolidColorBrush)Application.Current.FindResource("ForeColorBase");
                     if (ctrl.stk_Thumbnail_Page1.Children.Count > 0)
                     {
                         for (int i = 0; i < ctrl.stk_Thumbnail_Page1.Children.Count; i++)
                         {
-                            ((ThumbnailControl)ctrl.stk_Thumbnail_Page1.Children[i]).TextFontColor = s;
-                            ((ThumbnailControl)ctrl.stk_Thumbnail_Page2.Children[i]).TextFontColor = s;
-                            ((ThumbnailControl)ctrl.stk_Thumbnail_Page3.Children[i]).TextFontColor = s;
+                            ((ThumbnailControl)ctrl.stk_Thumbnail_Page1.Children[i]).TextFontColor = foreColor;
+                            ((ThumbnailControl)ctrl.stk_Thumbnail_Page2.Children[i]).TextFontColor = foreColor;
+                            ((ThumbnailControl)ctrl.stk_Thumbnail_Page3.Children[i]).TextFontColor = foreColor;
                         }
                     }
                 }
