@@ -99,9 +99,9 @@ namespace Plugin.Pages.Detect {
             set
             {
                 _userName = value;
-                // CheckUserDataIsEmpty returns true only when both fields are filled, so despite
-                // its name the start button is enabled only then.
-                this.IsLoginEnable = this.CheckUserDataIsEmpty();
+                // CheckUserDataIsFilled returns true only when both fields are filled, so the start
+                // button is enabled only then.
+                this.IsLoginEnable = this.CheckUserDataIsFilled();
                 this.NotifyOfPropertyChange(() => this.UserName);
             }
         }
@@ -118,7 +118,7 @@ namespace Plugin.Pages.Detect {
             {
                 _password = value;
                 // Same check as for UserName, so clearing either field disables the start button.
-                this.IsLoginEnable = this.CheckUserDataIsEmpty();
+                this.IsLoginEnable = this.CheckUserDataIsFilled();
                 this.NotifyOfPropertyChange(() => this.Password);
             }
         }
@@ -489,10 +489,10 @@ namespace Plugin.Pages.Detect {
         }
 
         /// <summary>
-        /// ユーザデータ是否为空
+        /// ユーザデータが入力済みか
         /// </summary>
         /// <returns></returns>
-        private bool CheckUserDataIsEmpty()
+        private bool CheckUserDataIsFilled()
         {
             // True only when both UserName and Password are non-empty; null and empty strings are
             // treated alike.

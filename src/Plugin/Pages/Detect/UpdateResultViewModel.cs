@@ -567,7 +567,7 @@ namespace Plugin.Pages.Detect
 
             // Assigned before the list is started, so the handler is in place for the first
             // result.
-            TaskHelper.Instance.CameraLoginAsyncCallback = new Action<WPFLantedorCamera>(CameraLoginAsyncCallback);
+            TaskHelper.Instance.CameraLoginAsyncCallback = CameraLoginAsyncCallback;
             // Progress reaches this dialog only through the callback set above.
             TaskHelper.Instance.CameraLoginListAsync(DetectResultData, cancelToken);
         }
@@ -614,7 +614,7 @@ namespace Plugin.Pages.Detect
                 }
             }
 
-            TaskHelper.Instance.CameraLoginAsyncCallback = new Action<WPFLantedorCamera>(CameraLoginAsyncCallback);
+            TaskHelper.Instance.CameraLoginAsyncCallback = CameraLoginAsyncCallback;
             TaskHelper.Instance.CameraLoginListAsync(DetectResultData, cancelToken);
         }
 

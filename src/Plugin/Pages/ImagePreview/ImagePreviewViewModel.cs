@@ -252,7 +252,6 @@ namespace Plugin.Pages.ImagePreview
         /// </summary>
         public void ComboBoxSelectionChanged()
         {
-            var i = SelectValue;
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ using System.Windows.Input;
 namespace Plugin.Pages.Login
 {
     /// <summary>
-    /// GeneticLoginWindowViewModel.xaml view content logic
+    /// GeneticLoginWindowView.xaml view content logic
     /// </summary>
     public class GeneticLoginWindowViewModel : Screen
     {
@@ -40,7 +40,7 @@ namespace Plugin.Pages.Login
                 _username = value;
                 // Recomputed on every edit so the login button and the Enter key follow the four
                 // fields; the same applies to the other three input setters.
-                IsLoginEnable = CheckUserDataIsEmpty();
+                IsLoginEnable = CheckUserDataIsFilled();
                 // Notify UI modify
                 this.NotifyOfPropertyChange(() => UserName);
             }
@@ -59,7 +59,7 @@ namespace Plugin.Pages.Login
             set
             {
                 _password = value;
-                IsLoginEnable = CheckUserDataIsEmpty();
+                IsLoginEnable = CheckUserDataIsFilled();
                 // Notify UI modify
                 this.NotifyOfPropertyChange(() => Password);
             }
@@ -78,7 +78,7 @@ namespace Plugin.Pages.Login
             set
             {
                 _ipAddress = value;
-                IsLoginEnable = CheckUserDataIsEmpty();
+                IsLoginEnable = CheckUserDataIsFilled();
                 // Notify UI modify
                 this.NotifyOfPropertyChange(() => IpAddress);
             }
@@ -97,7 +97,7 @@ namespace Plugin.Pages.Login
             set
             {
                 _port = value;
-                IsLoginEnable = CheckUserDataIsEmpty();
+                IsLoginEnable = CheckUserDataIsFilled();
                 // Notify UI modify
                 this.NotifyOfPropertyChange(() => Port);
             }
@@ -402,12 +402,12 @@ namespace Plugin.Pages.Login
                 "LORVOLIN_ADMINCONSOLE_EASYSETUP"
             };
 
-            // flag is false when a mutex of that name already existed, which is taken as a sign
+            // createdNew is false when a mutex of that name already existed, which is taken as a sign
             // that a related tool is running.
             for (int i = 0; i < mutexNames.Length; i++)
             {
-                Mutex mutex = new Mutex(false, mutexNames[i], out bool flag);
-                mutexList.Add(mutex, flag);
+                Mutex mutex = new Mutex(false, mutexNames[i], out bool createdNew);
+                mutexList.Add(mutex, createdNew);
             }
 
             Int32 createMutexFalseCount = 0;
@@ -478,8 +478,8 @@ namespace Plugin.Pages.Login
             TitleStr = CommonFunction.WordingInstace.GetWordingById((int)WordingIdEnum.WID13200047);
             // Default server and port, set after the labels; because the setters recompute
             // IsLoginEnable, the button still needs a user name and password.
-            this.IpAddress = "localhost";
-            this.Port = "4590";
+            this.IpAddress = CommonData.IPDefaultValue;
+            this.Port = CommonData.PortDefaultValue;
         }
 
         /// <summary>
@@ -502,10 +502,10 @@ namespace Plugin.Pages.Login
         }
 
         /// <summary>
-        /// check if data in IpAddress、UserName、Password and Port is empty
+        /// check that IpAddress、UserName、Password and Port are all filled in
         /// </summary>
-        /// <returns>empty:false;unempty:true</returns>
-        private bool CheckUserDataIsEmpty()
+        /// <returns>filled:true;empty:false</returns>
+        private bool CheckUserDataIsFilled()
         {
             if (String.IsNullOrEmpty(IpAddress) || String.IsNullOrEmpty(UserName)
                 || String.IsNullOrEmpty(Password) || String.IsNullOrEmpty(Port))
@@ -607,25 +607,15 @@ namespace Plugin.Pages.Login
         }
 
         /// <summary>
-        /// The four field values are copied into locals before the query starts, and the result
-        /// arrives through BeginQueryCameraListCallBack.
+        /// The query starts with the four field values, and the result arrives through
+        /// BeginQueryCameraListCallBack.
         /// </summary>
         public async void LoginToLantedort()
         {
 
             OpenProgress();
 
-            var ip = "";
-            var username = "";
-            var password = "";
-            var port = "";
-            username = UserName;
-            password = Password;
-            ip = IpAddress;
-            port= Port;
-
-            Action<List<WPFLantedorCamera>, bool> callBack = BeginQueryCameraListCallBack;
-            TORVEZA.Lantedor.LantedorHttpManager.Instance.BeginQueryCameraList(ip, port, username, password, callBack);
+            TORVEZA.Lantedor.LantedorHttpManager.Instance.BeginQueryCameraList(IpAddress, Port, UserName, Password, BeginQueryCameraListCallBack);
         }
 
         /// <summary>

@@ -195,8 +195,8 @@ namespace Plugin.Pages.Option
             }
             else if (MenuSelectIndex == (int)OptionMenuEnum.Versioninformation)
             {
-                var generalVM = this._container.Get<OptionVersionInfoViewModel>();
-                this.OptionContent = generalVM;
+                var versionInfoVM = this._container.Get<OptionVersionInfoViewModel>();
+                this.OptionContent = versionInfoVM;
                 // This title uses a different wording id from the menu label of the same entry.
                 this.MenuTitleStr = CommonFunction.WordingInstace.GetWordingById(13200024);
             }
