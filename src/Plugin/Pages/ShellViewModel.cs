@@ -930,8 +930,8 @@ namespace Plugin.Pages
             // other handlers recover the row with Guid % 10000. For example, channel 2 of row 5
             // gives "20005", and 20005 % 10000 = 5. This only decodes correctly while the row
             // index stays below 10000.
-            DataGridItems[index].Guid = ((thumbModel.No * 10000) + index).ToString();
-            thumbModel.IsMulti = DataGridItems[index].CameraCount > 1 ? true : false;
+            DataGridItems[index].Guid = ((thumbModel.No * CommonData.ThumbailImageNo) + index).ToString();
+            thumbModel.IsMulti = DataGridItems[index].CameraCount > 1;
             string DisplayUpdateTime = DataGridItems[index].ServerUpdateTime;
             // The snapshot's own time is shown only when a real snapshot image exists. Otherwise
             // the server update time is kept, including for encrypted or missing images.
@@ -952,7 +952,7 @@ namespace Plugin.Pages
             thumbModel.ID = index;
             thumbModel.ImgDateTimeStr = DisplayUpdateTime;
             thumbModel.IsReadOnly = false;
-            thumbModel.IsIconType = DataGridItems[index].LoginResult == LoginResultEnum.OK ? true : false;
+            thumbModel.IsIconType = DataGridItems[index].LoginResult == LoginResultEnum.OK;
             thumbModel.DisplayIndex = cameraCount;
             // An empty camera type means the settings tool cannot be started for this camera. The
             // thumbnail then falls back to image preview even if login succeeded.
@@ -1307,7 +1307,7 @@ namespace Plugin.Pages
             }
             // Exactly 20 entries are taken, wrapping past the end. With fewer than 20 thumbnails,
             // the same models repeat within one page.
-            for (int ThumblNo = PageStartIndex, max = ThumblNo + 20; ThumblNo < max; ThumblNo++)
+            for (int ThumblNo = PageStartIndex, max = ThumblNo + CommonData.StaticThumbailViewItemCount; ThumblNo < max; ThumblNo++)
             {
                 pageThumblDataList_t.Add(DispThumblDataList[(ThumblNo) % DispThumblDataList.Count]);
             }
@@ -1411,7 +1411,7 @@ namespace Plugin.Pages
             {
                 // The Guid is decoded as No * 10000 + index, so % 10000 gives the grid row the
                 // thumbnails are keyed by.
-                int targetIndex = Convert.ToInt32(DeviceDataGridSelectItem.Guid) % 10000;
+                int targetIndex = Convert.ToInt32(DeviceDataGridSelectItem.Guid) % CommonData.ThumbailImageNo;
                 if (!string.IsNullOrEmpty(DeviceDataGridSelectItem.Guid))
                 {
                     ThumbnailScroll(targetIndex);
@@ -1515,33 +1515,33 @@ namespace Plugin.Pages
                         Process exeProcess = null;
 
                         var swithMac = garsavikInfo.MacAddress;
-                        var macExitFlag = false;
-                        var processExitFlag = false;
+                        var macExistFlag = false;
+                        var processExistFlag = false;
 
                         // The tool is tracked per MAC address and channel. If that exact pair is
                         // already open, no new process starts and the existing window is brought
                         // to the front further below.
                         if (this._dGarsaVikAdvancedSettingsDic.ContainsKey(swithMac))
                         {
-                            macExitFlag = true;
+                            macExistFlag = true;
                             if (this._dGarsaVikAdvancedSettingsDic[swithMac].ContainsKey(garsavikInfo.ChannelNo))
                             {
-                                processExitFlag = true;
+                                processExistFlag = true;
                             }
                         }
 
                         await Task.Run(() =>
                         {
-                            if (!processExitFlag)
+                            if (!processExistFlag)
                             {
                                 exeProcess = System.Diagnostics.Process.Start(processStartInfo);
                                 CameraMemoryData cameraMemoryData = new CameraMemoryData();
-                                if (macExitFlag)
+                                if (macExistFlag)
                                 {
                                     // The shared-memory block for a MAC is guarded by a global
                                     // mutex whose name is the MAC plus the memory suffix. The same
                                     // name must be used wherever this block is read or written.
-                                    var mutex = CommonFunc.LockGlobalMutex(swithMac + "garsaVikAdvancedSettingsMemory");
+                                    var mutex = CommonFunc.LockGlobalMutex(swithMac + Consts.STR_MEMORY_KEY);
                                     try
                                     {
                                         cameraMemoryData.ReadData(_memoryMappedFile[swithMac]);
@@ -1561,14 +1561,14 @@ namespace Plugin.Pages
                                     Execute.OnUIThread(() =>
                                     {
                                         this._memoryMappedFile.Add(swithMac, 
-                                            CommonFunc.CreateOrOpenMemory(swithMac + "garsaVikAdvancedSettingsMemory", 
+                                            CommonFunc.CreateOrOpenMemory(swithMac + Consts.STR_MEMORY_KEY, 
                                                                        cameraMemoryData.TotalSize));
                                         this._memoryMappedFileClose.Add(garsavikInfo.MacAddress,
-                                            CommonFunc.CreateOrOpenMemory(garsavikInfo.MacAddress + "garsaVikAdvancedSettingsMemoryClose",
+                                            CommonFunc.CreateOrOpenMemory(garsavikInfo.MacAddress + Consts.STR_MEMORY_CLOSE_KEY,
                                                                        "0".Length));
                                     });
                                     CommonFunc.SaveDataToMemory(this._memoryMappedFileClose[garsavikInfo.MacAddress], "0",
-                                        garsavikInfo.MacAddress + "garsaVikAdvancedSettingsMemoryClose");
+                                        garsavikInfo.MacAddress + Consts.STR_MEMORY_CLOSE_KEY);
                                 }
                                 // Adding the new channel's process id and saving it publishes the
                                 // running channels to the other processes that open this MAC's
@@ -1662,7 +1662,7 @@ namespace Plugin.Pages
                                         else
                                         {
                                             var cameraMemoryData = new CameraMemoryData();
-                                            var mutex2 = CommonFunc.LockGlobalMutex(swithMac + "garsaVikAdvancedSettingsMemory");
+                                            var mutex2 = CommonFunc.LockGlobalMutex(swithMac + Consts.STR_MEMORY_KEY);
                                             try
                                             {
                                                 cameraMemoryData.ReadData(_memoryMappedFile[garsavikInfo.MacAddress]);
@@ -1681,8 +1681,7 @@ namespace Plugin.Pages
                                     }
                                 }
                             }
-                            int ipCount = _dGarsaVikAdvancedSettingsDic.Count();
-                            if (ipCount > 0)
+                            if (_dGarsaVikAdvancedSettingsDic.Count > 0)
                             {
                                 CamSettingRestHome(false);
                             }
@@ -1693,7 +1692,7 @@ namespace Plugin.Pages
                         }
                         // This is the already-open case: the stored process for this MAC and
                         // channel is looked up and its window is brought to the front.
-                        if (macExitFlag && processExitFlag)
+                        if (macExistFlag && processExistFlag)
                         {
 
                             var settingProcess = this._dGarsaVikAdvancedSettingsDic[swithMac][garsavikInfo.ChannelNo];
@@ -1761,7 +1760,7 @@ namespace Plugin.Pages
                 if (this._dGarsaVikAdvancedSettingsDic[macKey].ContainsValue((Process)sender))
                 {
                     var item = this._dGarsaVikAdvancedSettingsDic[macKey].FirstOrDefault
-                        (item1 => item1.Value == (Process)sender);
+                        (entry => entry.Value == (Process)sender);
                     mac = macKey;
                     channelNo = item.Key;
                 }
@@ -1788,7 +1787,7 @@ namespace Plugin.Pages
                 if (this._dGarsaVikAdvancedSettingsDic[mac].Count > 0)
                 {
                     CameraMemoryData cameraMemoryData = new CameraMemoryData();
-                    Mutex mutex = CommonFunc.LockGlobalMutex(mac + "garsaVikAdvancedSettingsMemory");
+                    Mutex mutex = CommonFunc.LockGlobalMutex(mac + Consts.STR_MEMORY_KEY);
                     try
                     {
                         cameraMemoryData.ReadData(_memoryMappedFile[mac]);
@@ -1824,8 +1823,7 @@ namespace Plugin.Pages
                 this._memoryMappedFileClose[mac].Dispose();
                 this._memoryMappedFileClose.Remove(mac);
             }
-            int ipCount = _dGarsaVikAdvancedSettingsDic.Count();
-            if (ipCount > 0)
+            if (_dGarsaVikAdvancedSettingsDic.Count > 0)
             {
                 CamSettingRestHome(false);
             }
@@ -1861,8 +1859,8 @@ namespace Plugin.Pages
             }
             // The context menu always targets the first channel: 0 for single-camera rows and 1
             // for multi-camera rows.
-            int newNO = selectCamera.CameraCount <= 1 ? 0 : 1;
-            bool isOpenGarsaVikSettingDialog = selectCamera.LoginResult == LoginResultEnum.OK ? true : false;
+            int firstThumbnailNo = selectCamera.CameraCount <= 1 ? 0 : 1;
+            bool isOpenGarsaVikSettingDialog = selectCamera.LoginResult == LoginResultEnum.OK;
             if (CommonFunction.OptionInstace.GetCameraTypeByWPFLantedorCamera(selectCamera).Equals(""))
             {
                 isOpenGarsaVikSettingDialog = false;
@@ -1891,8 +1889,8 @@ namespace Plugin.Pages
                 // For single-camera rows No is 0, so the Guid equals the row index. For
                 // multi-camera rows % 10000 strips the channel part, and both branches give the
                 // row index.
-                int Index = newNO == 0 ? Convert.ToInt32(selectCamera.Guid) : Convert.ToInt32(selectCamera.Guid) % 10000;
-                var garsavikInfo = CreateGarsaVikConfigurationToolStartUpClass(Index, newNO);
+                int Index = firstThumbnailNo == 0 ? Convert.ToInt32(selectCamera.Guid) : Convert.ToInt32(selectCamera.Guid) % CommonData.ThumbailImageNo;
+                var garsavikInfo = CreateGarsaVikConfigurationToolStartUpClass(Index, firstThumbnailNo);
                 OpenGarsaVikConfigurationToolProcess(garsavikInfo);
             }
         }
@@ -2087,7 +2085,7 @@ namespace Plugin.Pages
             {
                 // The selection is carried over to the thumbnails by row index, taken from the
                 // re-encoded Guid.
-                sortComplatedTargetId = Convert.ToInt32(data.Guid) % 10000;
+                sortComplatedTargetId = Convert.ToInt32(data.Guid) % CommonData.ThumbailImageNo;
                 SelectThumbnailID = sortComplatedTargetId;
                 SelectThumnailIDList.Clear();
                 SelectThumnailIDList.Add(sortComplatedTargetId);
