@@ -27,7 +27,8 @@ namespace MilestoneSDKWapper
 
         /// <summary>
         /// Asks the server for its well-known uris over https first, then over http.
-        /// url is the identity provider, bSSL tells which scheme answered. Both null when none did.
+        /// url is the identity provider, bSSL tells which scheme answered. When none did, url and apiGateways
+        /// are null and bSSL is true.
         /// </summary>
         public void GetWellknownUris(string ip, out string url, out string[] apiGateways, out bool bSSL)
         {

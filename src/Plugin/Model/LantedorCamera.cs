@@ -362,7 +362,8 @@ namespace Plugin.Model
         /// </summary>
         public override string ToString()
         {
-            // All fields in a fixed order, user name and password included; null strings
+            // Name, address, login, hardware and run-state fields in a fixed order, user name and
+            // password included; null strings
             // concatenate as empty.
             string outputStr = CameraName + "    " +
                                Ip + "   " +

@@ -286,7 +286,7 @@ namespace Plugin.Model
         public override string ToString()
         {
             // Produces one tab-indented line ending in CRLF, with fields joined by runs of spaces.
-            // Null strings come out empty, and the two flags print as True or False.
+            // Null strings come out empty, and IsRunning prints as True or False.
             return string.Format(
                         "\t{0}\r\n",
                         CameraName + "    " + UserName + "  " + Password + "   "+ Manufacturer + "   "+ Model + "   " + MacAddress + "   " + CameraCount.ToString() + "   " + IsRunning.ToString() + "   " +HardwareVersion + "   " + FirmwareVersion);

@@ -15,17 +15,17 @@ namespace Plugin.Pages.Login
             // after one second.
             Topmost = true;
             InitializeComponent();
-            DispatcherTimer closeTimer = new DispatcherTimer();
+            DispatcherTimer topmostTimer = new DispatcherTimer();
 
-            closeTimer.Tick += (object s, System.EventArgs e) =>
+            topmostTimer.Tick += (object s, System.EventArgs e) =>
             {
                 Topmost = false;
                 // Stopping in the first tick makes the timer fire once.
-                closeTimer.Stop();
+                topmostTimer.Stop();
                 return;
             };
-            closeTimer.Interval = new System.TimeSpan(0, 0, 1);
-            closeTimer.Start();
+            topmostTimer.Interval = new System.TimeSpan(0, 0, 1);
+            topmostTimer.Start();
         }
     }
 }

@@ -442,20 +442,20 @@ namespace Plugin.Pages.Login
             _container = container;
             _eventAggregator = eventAggregator;
             _windowManager = windowManager;
-            int languageId = 0;
+            int languageId = (int)LanguageEnum.Japanese;
             OptionItemData optionItemData = CommonFunction.OptionInstace.ReadOptionFile();
             string lanuageIdStr = optionItemData.Language;
             bool wordIDDraw = optionItemData.WordIdDraw;
 
             if (!string.IsNullOrEmpty(lanuageIdStr))
             {
-                // Only 0 and 1 are accepted. Any other number is reset to 0 and written back to
+                // Only 0 and 1 (Japanese, English) are accepted. Any other number is reset to 0 and written back to
                 // the option file. A value that is not a number makes Convert.ToInt32 throw from
                 // the constructor.
                 languageId = Convert.ToInt32(lanuageIdStr);
-                if (languageId != 0 && languageId != 1)
+                if (languageId != (int)LanguageEnum.Japanese && languageId != (int)LanguageEnum.English)
                 {
-                    languageId = 0;
+                    languageId = (int)LanguageEnum.Japanese;
                     optionItemData.Language = languageId.ToString();
                     CommonFunction.OptionInstace.SaveOptionFile(optionItemData);
                 }
@@ -475,19 +475,19 @@ namespace Plugin.Pages.Login
         /// </summary>
         private void CheckInstance()
         {
-            bool checkResult = false;
+            bool otherCopyRunning = false;
             Process current = Process.GetCurrentProcess();
             Process[] currentAll = Process.GetProcessesByName(current.ProcessName);
             foreach (Process process in currentAll)
             {
                 if (process.Id != current.Id)
                 {
-                    checkResult = true;
+                    otherCopyRunning = true;
                     break;
                 }
             }
 
-            if (checkResult == true)
+            if (otherCopyRunning == true)
             {
                 // A message appears only when exactly one other copy is found, e.g. two processes
                 // in all. With three or more, the application shuts down without one.
@@ -682,7 +682,7 @@ namespace Plugin.Pages.Login
             // against the final mode.
             if (string.IsNullOrEmpty(IpAddress))
             {
-                IpAddress = "localhost";
+                IpAddress = CommonData.IPDefaultValue;
             }
         }
 
@@ -724,7 +724,7 @@ namespace Plugin.Pages.Login
 
             url = url.TrimEnd('/');
 
-            string getMilestoneToken = null;
+            string milestoneToken = null;
             // The dialog is shown from another thread that marshals back to the UI thread, so this
             // method does not block in ShowDialog and goes on to the token request. The dialog
             // appears once the await below yields.
@@ -758,15 +758,15 @@ namespace Plugin.Pages.Login
 
                 if (grantType == EnumGrantType.DefaultWindowsCredentials)
                 {
-                    getMilestoneToken = await loginProxy.GetTokenByDefaultWindowsAuth(url);
+                    milestoneToken = await loginProxy.GetTokenByDefaultWindowsAuth(url);
                 }
                 else if (grantType == EnumGrantType.WindowsCredentials)
                 {
-                    getMilestoneToken = await loginProxy.GetTokenByCommonWindowsAuth(username, password, domain, url);
+                    milestoneToken = await loginProxy.GetTokenByCommonWindowsAuth(username, password, domain, url);
                 }
                 else if (grantType == EnumGrantType.Password)
                 {
-                    getMilestoneToken = await loginProxy.GetTokenByBasicAuth(username, password, url);
+                    milestoneToken = await loginProxy.GetTokenByBasicAuth(username, password, url);
                 }
 
             }
@@ -779,7 +779,7 @@ namespace Plugin.Pages.Login
             // opened.
             _eventAggregator.Publish(new CloseProgressWindowEvent());
             // An exception during the request also leaves the token null and ends up here.
-            if (string.IsNullOrEmpty(getMilestoneToken))
+            if (string.IsNullOrEmpty(milestoneToken))
             {
                 CustomMessageBoxViewModel message = _container.Get<CustomMessageBoxViewModel>();
                 message.MessageBoxWindowTitle = CommonFunction.WordingInstace.GetWordingById(LoginErrorTitleWordId);
@@ -798,15 +798,15 @@ namespace Plugin.Pages.Login
 
             ShellViewModel shellViewModel = _container.Get<ShellViewModel>("MainWindow");
             _windowManager.ShowWindow(shellViewModel);
-            Uri uri1 = new Uri(ApiGateways[0]);
+            Uri apiGatewayUri = new Uri(ApiGateways[0]);
             // Must be set before the next line, which reads it to pick the scheme.
             MilestoneSDKWapper.MilestoneUrls.bSSL = BSSL;
             // Only the host comes from the gateway URL. The port comes from the startup data.
-            MilestoneSDKWapper.MilestoneUrls.APIBaseUrl = Plugin.Common.UrlHelper.CreateHostUrl(MilestoneSDKWapper.MilestoneUrls.bSSL, uri1.Host, CommonFunction.OptionInstace.startupData.Port);
+            MilestoneSDKWapper.MilestoneUrls.APIBaseUrl = Plugin.Common.UrlHelper.CreateHostUrl(MilestoneSDKWapper.MilestoneUrls.bSSL, apiGatewayUri.Host, CommonFunction.OptionInstace.startupData.Port);
             _eventAggregator.Publish(new GetMilestoneCameraDataEvent()
             {
                 IpAddress = strIpAddress,
-                Token = getMilestoneToken,
+                Token = milestoneToken,
                 Credentials = null,
             });
 

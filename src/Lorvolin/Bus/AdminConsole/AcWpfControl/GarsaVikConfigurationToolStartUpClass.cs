@@ -114,9 +114,9 @@ namespace Lorvolin.Bus.AdminConsole.AcWpfControl
         /// </summary>
         public OptionDataClass OptionDataClass
         {
-            // This is a class reference, so the window works on the same options object the caller
-            // holds and sees its changes. [Serializable] on the class needs every type in the
-            // graph to be serializable, which OptionDataClass also is.
+            // The options travel inside the serialized start-up data, so the settings tool works on
+            // its own copy; the caller does not see its changes. [Serializable] on the class needs
+            // every type in the graph to be serializable, which OptionDataClass also is.
             get;
             set;
         }

@@ -243,8 +243,8 @@ namespace Lorvolin.Bus.AdminConsole.AcWpfControl
         {
             // path is a directory; the file name is appended here.
             string filepath = System.IO.Path.Combine(path, FILENAME);
-            OptionDataClass deserializedPerson = new OptionDataClass();
-            deserializedPerson.MenuUsedList.Clear();
+            OptionDataClass loadedOption = new OptionDataClass();
+            loadedOption.MenuUsedList.Clear();
             // A missing file is not an error: this object keeps its current values and true is
             // returned.
             if (System.IO.File.Exists(filepath))
@@ -259,31 +259,31 @@ namespace Lorvolin.Bus.AdminConsole.AcWpfControl
                     // Deserialize goes through the parameterless constructor, so the default menu
                     // entries can stay with the file's entries appended after them, and MenuIDs
                     // can repeat.
-                    deserializedPerson = (OptionDataClass)serializer.Deserialize(fs);
+                    loadedOption = (OptionDataClass)serializer.Deserialize(fs);
 
                     fs.Close();
 
                     // Everything is copied into this object first; the menu list may be replaced
                     // again below.
-                    this.ImportData(deserializedPerson); //OptionDataの内容コピー
+                    this.ImportData(loadedOption); //OptionDataの内容コピー
 
                     // Check maximum of action histories.
                     if (this.MenuUsedList.Count > 10)
                     {
                         List<MenuUsedOneData> menuList = new List<MenuUsedOneData>();
-                        Dictionary<int, bool> item = new Dictionary<int, bool>();
+                        Dictionary<int, bool> seenMenuIds = new Dictionary<int, bool>();
                         // Walking from the end keeps the last entry for each MenuID, drops earlier
                         // ones and gives the result in reverse order. Example: IDs 2,3,2,8 become
                         // 8,2,3, with the 2 taken from the third position.
-                        for (int i = deserializedPerson.MenuUsedList.Count - 1; i >= 0; i--)
+                        for (int i = loadedOption.MenuUsedList.Count - 1; i >= 0; i--)
                         {
-                            MenuUsedOneData data = deserializedPerson.MenuUsedList[i];
-                            if (!item.ContainsKey(data.MenuID))
+                            MenuUsedOneData data = loadedOption.MenuUsedList[i];
+                            if (!seenMenuIds.ContainsKey(data.MenuID))
                             {
                                 // New instances are made, so the rebuilt list shares no items with
-                                // deserializedPerson.
+                                // loadedOption.
                                 menuList.Add(new MenuUsedOneData(data.MenuID, data.IsUsed));
-                                item.Add(data.MenuID, true);
+                                seenMenuIds.Add(data.MenuID, true);
                             }
                         }
                         this.MenuUsedList = menuList;
