@@ -50,7 +50,7 @@ namespace Plugin.Common
         /// 1：正常
         /// 2：CPU負荷が高い状態（1以外の状態）
         /// </summary>
-        private const string CAMERAGETDATASTATUSTURE = "1";
+        private const string CAMERAGETDATASTATUSTRUE = "1";
 
         /// <summary>
         /// カメラからネットワーク情報のgetdataに返されるMACアドレスのキー
@@ -72,12 +72,12 @@ namespace Plugin.Common
         /// キー=バリュー
         /// の形式で受信した場合のキーとバリューの区切り文字
         /// </summary>
-        private const char CAMERAGETINFOSPEPARAPOR = '=';
+        private const char CAMERAGETINFOSEPARATOR = '=';
 
         /// <summary>
         /// カメラからネットワーク情報をCSVで受信した場合のキーとバリューの区切り文字
         /// </summary>
-        private const char CAMERAGETDATASPEPARAPOR = ',';
+        private const char CAMERAGETDATASEPARATOR = ',';
 
         private const string CAMTITLE = "CAMTITLE";
 
@@ -119,7 +119,7 @@ namespace Plugin.Common
                         data = HttpUtility.HtmlDecode(data);
                         if (!string.IsNullOrEmpty(data))
                         {
-                            string[] cameraInfoData = data.Split(new char[] { SerializeHelper.ConvertToString(new byte[] { (byte)CAMERAGETDATASPEPARAPOR })[0] }, 2);
+                            string[] cameraInfoData = data.Split(new char[] { CAMERAGETDATASEPARATOR }, 2);
                             if (cameraInfoData != null && cameraInfoData.Length == 2 && cameraInfoData[0].Equals(CAMTITLE))
                             {
                                 if (!cameraInfoData[1].Equals("Not support"))
@@ -197,7 +197,7 @@ namespace Plugin.Common
                         string data = sr.ReadLine();
                         if (!string.IsNullOrEmpty(data))
                         {
-                            string[] cameraInfoData = data.Split(SerializeHelper.ConvertToString(new byte[] { (byte)CAMERAGETINFOSPEPARAPOR })[0]);
+                            string[] cameraInfoData = data.Split(CAMERAGETINFOSEPARATOR);
                             if (cameraInfoData != null && cameraInfoData.Length == 2)
                             {
                                 if (cameraInfoData[0].Equals(CAMERASERIALKEY))
@@ -281,7 +281,7 @@ namespace Plugin.Common
                         string data = sr.ReadLine();
                         if (!string.IsNullOrEmpty(data))
                         {
-                            string[] cameraInfoData = data.Split(SerializeHelper.ConvertToString(new byte[] { (byte)CAMERAGETINFOSPEPARAPOR })[0]);
+                            string[] cameraInfoData = data.Split(CAMERAGETINFOSEPARATOR);
                             if (cameraInfoData != null && cameraInfoData.Length == 2)
                             {
                                 if (cameraInfoData[0].Equals(CAMERAMACKEY))
@@ -685,8 +685,8 @@ namespace Plugin.Common
             //Next Loop
             indexOfImageStart += JPEG_COM_LENGTH;
 
-            int clibID = Array.IndexOf<byte>(arrayRes, (byte)FLAME_ENCRYPTION_ID, indexOfImageStart + 1, jpegImageDataSize);
-            if (clibID != -1)
+            int encryptionIdIndex = Array.IndexOf<byte>(arrayRes, (byte)FLAME_ENCRYPTION_ID, indexOfImageStart + 1, jpegImageDataSize);
+            if (encryptionIdIndex != -1)
             {
                 indexOfImageStart += FLAME_ENCRYPTION_MODE_INDEX;
                 if (arrayRes[indexOfImageStart + 1] == FLAME_ENCRYPTION_MODE_ON)

@@ -10,10 +10,10 @@ namespace TORVEZA.Common
         {
             try
             {
-                DataContractJsonSerializer obj = new DataContractJsonSerializer(typeof(T));
+                DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(T));
                 using (MemoryStream MS = new MemoryStream())
                 {
-                    obj.WriteObject(MS, instanse);
+                    serializer.WriteObject(MS, instanse);
                     MS.Flush();
                     MS.Seek(0, SeekOrigin.Begin);
                     return new StreamReader(MS).ReadToEnd();

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Http;
 using System.Threading.Tasks;
 using System.Web.Script.Serialization;
 
@@ -81,11 +80,7 @@ namespace TORVEZA.Milestone
         {
             List<WPFMilestoneCamera> datasourceList = new List<WPFMilestoneCamera>();
 
-            HttpClient httpClient = new HttpClient();
-
-            List<KeyValuePair<string, string>> param = new List<KeyValuePair<string, string>>();
-
-            var response = Plugin.Common.HttpRequestUtils.Get(Plugin.Common.UrlHelper.CombinURL (baseUrl, "/API/rest/v1/hardware") , _token, _credentials, false);
+            var response = Plugin.Common.HttpRequestUtils.Get(Plugin.Common.UrlHelper.CombinURL (baseUrl, MilestoneSDKWapper.MilestoneUrls.HardwarePath) , _token, _credentials, false);
 
             // Any status other than OK returns an empty list, and the callback still receives it.
             if (response.code == System.Net.HttpStatusCode.OK)
@@ -110,13 +105,13 @@ namespace TORVEZA.Milestone
                             }
                             model = model.Trim();
 
-                            WPFMilestoneCamera wPFMilestoneCamera = new WPFMilestoneCamera();
-                            wPFMilestoneCamera.SetUrl(element.address);
-                            wPFMilestoneCamera.Manufacturer = model;
-                            wPFMilestoneCamera.UserName = element.userName;
+                            WPFMilestoneCamera camera = new WPFMilestoneCamera();
+                            camera.SetUrl(element.address);
+                            camera.Manufacturer = model;
+                            camera.UserName = element.userName;
                             // The password is left empty because the hardware response is not used
                             // for it.
-                            wPFMilestoneCamera.Password = "";
+                            camera.Password = "";
 
                             var cameraName = element.displayName;
                             // Display names get the same prefix rewrite as models, so both show
@@ -126,12 +121,12 @@ namespace TORVEZA.Milestone
                                 cameraName = cameraName.Replace(CameraModelRemove[j], "garsaVik");
                             }
                             cameraName = cameraName.Trim();
-                            wPFMilestoneCamera.CameraName = cameraName;
-                            wPFMilestoneCamera.Model = model;
+                            camera.CameraName = cameraName;
+                            camera.Model = model;
                             // Each hardware entry counts as one camera.
-                            wPFMilestoneCamera.CameraCount = 1;
+                            camera.CameraCount = 1;
 
-                            datasourceList.Add(wPFMilestoneCamera);
+                            datasourceList.Add(camera);
                         }
                     }
                 }
