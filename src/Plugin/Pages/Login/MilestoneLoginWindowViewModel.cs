@@ -449,9 +449,9 @@ namespace Plugin.Pages.Login
 
             if (!string.IsNullOrEmpty(lanuageIdStr))
             {
-                // Only 0 and 1 (Japanese, English) are accepted. Any other number is reset to 0 and written back to
-                // the option file. A value that is not a number makes Convert.ToInt32 throw from
-                // the constructor.
+                // Only 0 and 1 (Japanese, English) are accepted. Any other number is reset to 0 and
+                // written back to the option file. A value that is not a number makes
+                // Convert.ToInt32 throw from the constructor.
                 languageId = Convert.ToInt32(lanuageIdStr);
                 if (languageId != (int)LanguageEnum.Japanese && languageId != (int)LanguageEnum.English)
                 {
